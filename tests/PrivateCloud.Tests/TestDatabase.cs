@@ -1,0 +1,19 @@
+using System;
+using System.IO;
+using Private.Cloud.BLL;
+
+namespace PrivateCloud.Tests
+{
+    /// <summary>Runs a test in a fresh temp folder holding a new database made from the shipped schema.</summary>
+    public static class TestDatabase
+    {
+        public static string NewFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "pc-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Environment.CurrentDirectory = folder;
+            new BLLUser().CreateSchema(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema.sql")));
+            return folder;
+        }
+    }
+}
