@@ -1,0 +1,48 @@
+using System.IO;
+
+namespace FileSyncHelper
+{
+    /// <summary>Syncs two local paths both ways: each gets what it lacks, the newer copy of a file wins.</summary>
+    public class SyncHelper
+    {
+        public static void SyncFolder(string folderA, string folderB)
+        {
+            Directory.CreateDirectory(folderA);
+            Directory.CreateDirectory(folderB);
+            CopyNewer(new DirectoryInfo(folderA), folderB);
+            CopyNewer(new DirectoryInfo(folderB), folderA);
+        }
+
+        public static void SyncFile(string fileA, string fileB)
+        {
+            bool hasA = File.Exists(fileA), hasB = File.Exists(fileB);
+            if (hasA && (!hasB || File.GetLastWriteTimeUtc(fileA) > File.GetLastWriteTimeUtc(fileB)))
+                CopyFile(fileA, fileB);
+            else if (hasB && (!hasA || File.GetLastWriteTimeUtc(fileB) > File.GetLastWriteTimeUtc(fileA)))
+                CopyFile(fileB, fileA);
+        }
+
+        private static void CopyNewer(DirectoryInfo source, string target)
+        {
+            foreach (DirectoryInfo sub in source.GetDirectories())
+            {
+                string targetSub = Path.Combine(target, sub.Name);
+                Directory.CreateDirectory(targetSub);
+                CopyNewer(sub, targetSub);
+            }
+            foreach (FileInfo file in source.GetFiles())
+            {
+                string targetFile = Path.Combine(target, file.Name);
+                if (!File.Exists(targetFile) || File.GetLastWriteTimeUtc(targetFile) < file.LastWriteTimeUtc)
+                    CopyFile(file.FullName, targetFile);
+            }
+        }
+
+        private static void CopyFile(string source, string target)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(source, target, true);
+            File.SetLastWriteTimeUtc(target, File.GetLastWriteTimeUtc(source));
+        }
+    }
+}
