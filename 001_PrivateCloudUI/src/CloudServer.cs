@@ -325,7 +325,7 @@ namespace Private.Cloud.UI
                         }
                         else
                         {
-                            send.MessageType = MessageType.AuthenticationError;
+                            send.MessageType = MessageType.IncorrectLogin;
                             send.Message = "Invalid username / password!";
 
                         }

@@ -318,7 +318,6 @@ namespace Private.Cloud.UI
                                 DeleteFiles(filestodelete, serverFolderPath, clientFolderPath, serverFolderStructure);
                             if (actualCommand == AppGlobals.cmdUPLOADALL)
                             {
-                                Directory.GetAccessControl(serverFolderPath);
                                 Directory.Delete(serverFolderPath, true);
                                 Directory.CreateDirectory(serverFolderPath);
                             }
@@ -1418,7 +1417,6 @@ namespace Private.Cloud.UI
                 //Clean up the file handle and delete the temp file.
                 reader.Close();
                 
-                File.GetAccessControl(newFileName);
                 File.Delete(newFileName);
 
                 byte[] responseBytes = Encoding.ASCII.GetBytes("SUCCESS");

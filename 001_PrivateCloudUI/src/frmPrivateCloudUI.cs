@@ -902,7 +902,7 @@ namespace Private.Cloud.UI
         private void LoadADUserList()
         {
             ADMethodsAccountManagement objMethods = new ADMethodsAccountManagement(txtDomain.Text);
-            grdUsers.DataSource = objMethods.GetADUserList();
+            dataGridView1.DataSource = objMethods.GetADUserList();
             
         }
 
@@ -924,13 +924,13 @@ namespace Private.Cloud.UI
         {
             string adminFolderPath = this.adminFolderPath + "\\";
             int ret = 0;
-            if (grdUsers.Rows.Count == 0)
+            if (dataGridView1.Rows.Count == 0)
             {
                 MessageBox.Show("select at least one user", "", MessageBoxButtons.OK, MessageBoxIcon.Stop);
                 return;
             }
             // Column 0 holds the selection checkbox. Rows whose cell is null or false are skipped.
-            foreach (DataGridViewRow row in grdUsers.Rows)
+            foreach (DataGridViewRow row in dataGridView1.Rows)
             {
                 try
                 {
@@ -986,7 +986,7 @@ namespace Private.Cloud.UI
         {
             if (licHelper != null)
             {
-                if (licHelper.licFile.State == ProductState.Active)
+                if (licHelper.licFile.State == ProductState.Activated)
                 {
                     lblActivationStatus.Text = "Subscription Status: Activated" + Environment.NewLine + "Allowed Users: " + licHelper.licFile.AllowedUsers + Environment.NewLine + "Expiry Date: " + licHelper.licFile.InstallationDate.AddDays(licHelper.licFile.DaysAllowed).ToShortDateString();
                     btnActivation.BackgroundImage = Private.Cloud.UI.Properties.Resources.cancel1;
@@ -997,7 +997,7 @@ namespace Private.Cloud.UI
                     // it was.
                     this.btnCreateUser.Visible = true;
                 }
-                else if (licHelper.licFile.State == ProductState.Trial)
+                else if (licHelper.licFile.State == ProductState.TrialVersion)
                 {
                     lblActivationStatus.Text = "Subscription Status: Trial Version" + Environment.NewLine + "Allowed Users: " + licHelper.licFile.AllowedUsers + Environment.NewLine + "Expiry Date: " + licHelper.licFile.InstallationDate.AddDays(licHelper.licFile.DaysAllowed).ToShortDateString();
                     btnActivation.Enabled = true;
@@ -1022,7 +1022,7 @@ namespace Private.Cloud.UI
         {
             // lastState is never changed, so the condition below is always true and the status and
             // user list are always reloaded.
-            ProductState lastState = ProductState.Active;
+            ProductState lastState = ProductState.Activated;
 
             if (btnActivation.Text.ToLower() == "deactivate")
             {
@@ -1055,7 +1055,7 @@ namespace Private.Cloud.UI
                     licHelper.ActivateDeactivatedLicense(txtProductKey.Text);
                 }
             }
-            if (lastState == ProductState.Active || licHelper.licFile.State == ProductState.Deactivated)
+            if (lastState == ProductState.Activated || licHelper.licFile.State == ProductState.Deactivated)
             {
                 LoadActivationStatus();
                 RefreshUserList();
@@ -2562,6 +2562,7 @@ namespace Private.Cloud.UI
             this.btnADRefreshList.TabIndex = 12;
             this.btnADRefreshList.Text = "Refresh";
             this.btnADRefreshList.UseVisualStyleBackColor = true;
+            this.btnADRefreshList.Click += new EventHandler(this.btnRefreshADUserList_Click);
             // 
             // txtADDomain
             // 
@@ -2593,6 +2594,7 @@ namespace Private.Cloud.UI
             this.btnImport.TabIndex = 14;
             this.btnImport.Text = "Import Selected";
             this.btnImport.UseVisualStyleBackColor = true;
+            this.btnImport.Click += new EventHandler(this.btnImport_Click);
             // 
             // btnSyncADUsers
             // 
@@ -2606,6 +2608,7 @@ namespace Private.Cloud.UI
             this.btnSyncADUsers.TabIndex = 13;
             this.btnSyncADUsers.Text = "Sync All Users";
             this.btnSyncADUsers.UseVisualStyleBackColor = true;
+            this.btnSyncADUsers.Click += new EventHandler(this.btnSyncADUsers_Click);
             // 
             // dataGridView1
             // 
