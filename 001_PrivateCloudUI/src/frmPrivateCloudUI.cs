@@ -2079,7 +2079,6 @@ namespace Private.Cloud.UI
             this.Permissions.Resizable = DataGridViewTriState.False;
             this.Permissions.Text = "permissions";
             this.Permissions.ToolTipText = "Assign folder rights";
-            this.Permissions.Visible = false;
             // 
             // gpCreateUSer
             // 
