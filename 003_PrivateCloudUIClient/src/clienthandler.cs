@@ -14,10 +14,7 @@ using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
 
-using BelreRen;
-using Private.Cloud.DAL;
 using Private.Cloud.BLL;
-using Private.Cloud.Cryptography;
 using Private.Cloud.Globals;
 using FileSync;
 
@@ -116,15 +113,15 @@ namespace Private.Cloud.UI.Client
                                 HandleLogout(client, message, clientInfo.UserName);
                                 break;
 
-                            case MessageType.Upload:
+                            case MessageType.UploadFile:
                                 HandleUpload(client, message, clientInfo);
                                 break;
 
-                            case MessageType.UploadAll:
+                            case MessageType.UploadAllAndReset:
                                 HandleUpload(client, message, clientInfo);
                                 break;
 
-                            case MessageType.Save_Settings:
+                            case MessageType.SaveSettings:
                                 string serverStruct = clientInfo.UserFolderStructure;
                                 if(serverStruct == null || serverStruct == "")
                                     serverStruct = clientInfo.ServerFolderStructure;
@@ -147,7 +144,7 @@ namespace Private.Cloud.UI.Client
                                 HandleSync(client, message, requestData);
                                 break;
 
-                            case MessageType.Save_Sharing:
+                            case MessageType.SaveSharing:
                                 requestData = clientInfo.UserId.ToString();
                                 HandleSaveSharing(client, message, extraData);
                                 break;
@@ -157,7 +154,7 @@ namespace Private.Cloud.UI.Client
                                 HandleLoadSharingSettings(client, message, requestData);
                                 break;
                                 
-                            case MessageType.RenameSharedFile:
+                            case MessageType.RenameFile:
                                 requestData = clientInfo.UserId.ToString() + AppGlobals.separator1 + extraData;
                                 HandleRenameFile(client, message, requestData);
                                 break;
@@ -799,7 +796,7 @@ namespace Private.Cloud.UI.Client
                 dSecurity.ResetAccessRule(new FileSystemAccessRule(account,
                                                         FileSystemRights.ReadAndExecute,
                                                         AccessControlType.Deny));
-            if (!GetPermissionValue(Permission.Edit, permission))
+            if (!GetPermissionValue(Permission.Write, permission))
                 dSecurity.ResetAccessRule(new FileSystemAccessRule(account,
                                                         FileSystemRights.Write,
                                                         AccessControlType.Deny));
@@ -823,7 +820,7 @@ namespace Private.Cloud.UI.Client
                 fSecurity.ResetAccessRule(new FileSystemAccessRule(account,
                                                         FileSystemRights.ReadAndExecute,
                                                         AccessControlType.Deny));
-            if (!GetPermissionValue(Permission.Edit, permission))
+            if (!GetPermissionValue(Permission.Write, permission))
                 fSecurity.ResetAccessRule(new FileSystemAccessRule(account,
                                                         FileSystemRights.Write,
                                                         AccessControlType.Deny));
@@ -839,7 +836,7 @@ namespace Private.Cloud.UI.Client
         {
             if (data == "") return true;
             else if (permission == Permission.Read) return (data.Substring(0, 1) == "1");
-            else if (permission == Permission.Edit) return (data.Substring(2, 1) == "1");
+            else if (permission == Permission.Write) return (data.Substring(2, 1) == "1");
             else if (permission == Permission.Delete) return (data.Substring(4) == "1");
             else return true;
         }
@@ -1595,15 +1592,15 @@ namespace Private.Cloud.UI.Client
                         Send(client, AppGlobals.cmdLOGOUT + "[" + dataLength.ToString() + "]");
                         break;
 
-                    case MessageType.Upload:
+                    case MessageType.UploadFile:
                         Send(client, AppGlobals.cmdUPLOAD + "[" + dataLength.ToString() + "]");
                         break;
 
-                    case MessageType.UploadAll:
+                    case MessageType.UploadAllAndReset:
                         Send(client, AppGlobals.cmdUPLOADALL + "[" + dataLength.ToString() + "]");
                         break;
 
-                    case MessageType.Save_Settings:
+                    case MessageType.SaveSettings:
                         Send(client, AppGlobals.cmdSAVESETTINGS + "[" + dataLength.ToString() + "]");
                         break;
 
@@ -1627,7 +1624,7 @@ namespace Private.Cloud.UI.Client
                         Send(client, AppGlobals.cmdSYNCSESSIONSTART + "[" + dataLength.ToString() + "]");
                         break;
                         
-                    case MessageType.Save_Sharing:
+                    case MessageType.SaveSharing:
                         Send(client, AppGlobals.cmdSAVESHARING + "[" + dataLength.ToString() + "]");
                         break;
                         
@@ -1635,7 +1632,7 @@ namespace Private.Cloud.UI.Client
                         Send(client, AppGlobals.cmdLOADSHARING + "[" + dataLength.ToString() + "]");
                         break;
                         
-                    case MessageType.RenameSharedFile:
+                    case MessageType.RenameFile:
                         Send(client, AppGlobals.cmdRENAMEFILE + "[" + dataLength.ToString() + "]");
                         break;
                         
@@ -1918,7 +1915,7 @@ namespace Private.Cloud.UI.Client
                 serverFolderStructure = ClientInfo.ServerFolderStructure;
 
                 //This is needed when clicking Upload All or Upload while no download after login
-                if(command == MessageType.UploadAll)
+                if(command == MessageType.UploadAllAndReset)
                 {
                     serverFolderStructure = "";
                     ClientInfo.IsDownloadDone = true;

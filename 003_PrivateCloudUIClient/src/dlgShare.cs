@@ -85,7 +85,7 @@ namespace Private.Cloud.UI.Client
         {
             //Load the folder structure from the server
             ClientHandler
-            .StartCommunication(MessageType.GetDirectoryStructure, ClientInfo, "");
+            .StartCommunication(MessageType.LoadSharing, ClientInfo, "");
 
             // A failed exchange only shows the state text. Loading still goes on with whatever
             // settings the client already holds.

@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.Net.NetworkInformation;
 using Private.Cloud.Globals;
 using System.Threading;
-using Private.Cloud.DAL;
 using IWshRuntimeLibrary;
 using System.Security.AccessControl;
 using System.Security.Principal;
@@ -446,12 +445,12 @@ namespace Private.Cloud.UI.Client
         /// </summary>
         private void CheckFolderChangesAndDoUpload()
         {
-            bool fldrChanges = ClientHandler.CheckFolderChanges(MessageType.ClientFolderChanges);
+            bool fldrChanges = ClientHandler.CheckFolderChanges(MessageType.UploadFile);
             if (fldrChanges)
             {
                 Notification notification = new Notification(ShowTaskBarNotification);
                 this.Invoke(notification, new object[] { NotificationType.UploadingFiles, ClientHandler.SyncChangesSummary });
-                ClientHandler.StartCommunication(MessageType.ClientFolderChanges, ClientHandler.ClientInfo, "");
+                ClientHandler.StartCommunication(MessageType.UploadFile, ClientHandler.ClientInfo, "");
                 if (!SuccessFromServer())
                 {
                     UpdateUIControl uiControl = new UpdateUIControl(UpdateParentStatus);
@@ -481,12 +480,12 @@ namespace Private.Cloud.UI.Client
         {
             // Unlike the other sync paths, this one neither checks nor sets isSyncInProgress. Its
             // caller guards on ClientState.Synchronizing instead.
-            bool fldrChanges = ClientHandler.CheckFolderChanges(MessageType.BatchSyncronization);
+            bool fldrChanges = ClientHandler.CheckFolderChanges(MessageType.UploadAllAndReset);
             if (fldrChanges)
             {
                 Notification notification = new Notification(ShowTaskBarNotification);
                 this.Invoke(notification, new object[] { NotificationType.UploadingFiles, ClientHandler.SyncChangesSummary });
-                ClientHandler.StartCommunication(MessageType.BatchSyncronization, ClientHandler.ClientInfo, "");
+                ClientHandler.StartCommunication(MessageType.UploadAllAndReset, ClientHandler.ClientInfo, "");
                 if (!SuccessFromServer())
                 {
                     UpdateUIControl uiControl = new UpdateUIControl(UpdateParentStatus);
@@ -583,7 +582,7 @@ namespace Private.Cloud.UI.Client
             else
             {
                 string newPwd = Cryptography.CryptographyHelper.GetCryptedText(txtNewPwd.Text, true);
-                ClientHandler.StartCommunication(MessageType.ChangePassword, ClientHandler.ClientInfo, newPwd);
+                ClientHandler.StartCommunication(MessageType.ChangePwd, ClientHandler.ClientInfo, newPwd);
                 if (SuccessFromServer())
                 {
                     MessageBox.Show("Password changed successfully!", "Change Password", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -764,7 +763,7 @@ namespace Private.Cloud.UI.Client
             {
                 Notification notification = new Notification(ShowTaskBarNotification);
                 this.Invoke(notification, new object[] { NotificationType.UploadingFiles, "Folders are synchronizing!" });
-                ClientHandler.StartCommunication(MessageType.SyncFolder, ClientHandler.ClientInfo, "");
+                ClientHandler.StartCommunication(MessageType.Sync, ClientHandler.ClientInfo, "");
                 if (!SuccessFromServer())
                 {
                     UpdateUIControl uiControl = new UpdateUIControl(UpdateParentStatus);
