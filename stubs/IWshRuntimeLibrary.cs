@@ -37,7 +37,9 @@ namespace IWshRuntimeLibrary
 
             public void Save()
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(pathLink));
+                string folder = Path.GetDirectoryName(pathLink);
+                if (!string.IsNullOrEmpty(folder))
+                    Directory.CreateDirectory(folder);
                 File.WriteAllLines(pathLink, new[] { "TargetPath=" + TargetPath, "Arguments=" + Arguments,
                     "WorkingDirectory=" + WorkingDirectory, "Description=" + Description, "IconLocation=" + IconLocation });
             }
