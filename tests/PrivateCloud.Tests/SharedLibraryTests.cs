@@ -35,8 +35,25 @@ namespace PrivateCloud.Tests
             Write(Path.Combine(client, "skip.metadata"), "m", old);
             Write(Path.Combine(client, "changed.txt"), "client new", recent);
             Write(Path.Combine(server, "changed.txt"), "server old", old);
-            Write(Path.Combine(server, "fromserver.txt"), "s", old);
+            File.WriteAllText(Path.Combine(server, "fromserver.txt"), "s"); // the file system's own time, finer than .NET's
 
+            Assert.Equal(4, SyncOverSocket(client, server));
+
+            Assert.Equal("c", File.ReadAllText(Path.Combine(server, "fromclient.txt")));
+            Assert.Equal("deep", File.ReadAllText(Path.Combine(server, "sub", "deep.txt")));
+            Assert.Equal("client new", File.ReadAllText(Path.Combine(server, "changed.txt")));
+            Assert.Equal("client new", File.ReadAllText(Path.Combine(client, "changed.txt")));
+            Assert.Equal("s", File.ReadAllText(Path.Combine(client, "fromserver.txt")));
+            Assert.False(File.Exists(Path.Combine(server, "skip.metadata")));
+            Assert.Equal(0, SyncOverSocket(client, server));
+        }
+
+        /// <summary>
+        /// The client end calls Sync then HandleSync, the server end HandleSync then Sync. Returns the
+        /// number of files the client end sent or received.
+        /// </summary>
+        private static int SyncOverSocket(string client, string server)
+        {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             Socket clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
@@ -53,21 +70,13 @@ namespace PrivateCloud.Tests
             });
             FolderSync clientSync = new FolderSync(clientSocket, client);
             clientSync.AddFileExtensiontoExclude(".metadata");
-            int lastPercent = -1;
-            clientSync.ProgressUpdateEvent = (percent, item) => lastPercent = percent;
+            int transferred = 0;
+            clientSync.ProgressUpdateEvent = (percent, item) => transferred++;
             clientSync.Sync();
             clientSync.HandleSync();
             Assert.True(serverSide.Wait(10000));
             listener.Stop();
-
-            Assert.Equal("c", File.ReadAllText(Path.Combine(server, "fromclient.txt")));
-            Assert.Equal("deep", File.ReadAllText(Path.Combine(server, "sub", "deep.txt")));
-            Assert.Equal("client new", File.ReadAllText(Path.Combine(server, "changed.txt")));
-            Assert.Equal("client new", File.ReadAllText(Path.Combine(client, "changed.txt")));
-            Assert.Equal("s", File.ReadAllText(Path.Combine(client, "fromserver.txt")));
-            Assert.False(File.Exists(Path.Combine(server, "skip.metadata")));
-            Assert.Equal("1 file(s) received.", FolderSync.SyncSummary);
-            Assert.Equal(0, lastPercent);
+            return transferred;
         }
 
         [Fact]

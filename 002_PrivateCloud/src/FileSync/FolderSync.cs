@@ -8,6 +8,18 @@ namespace FileSync
 {
     public delegate void SyncProgressUpdateEvent(int percent, string item);
 
+    internal static class SyncFileHelper
+    {
+        /// <summary>
+        /// Compares last write times in whole seconds: a copied file gets its source's time, but file systems
+        /// keep it at different precisions.
+        /// </summary>
+        public static bool IsNewer(long ticks, long thanTicks)
+        {
+            return ticks / TimeSpan.TicksPerSecond > thanTicks / TimeSpan.TicksPerSecond;
+        }
+    }
+
     /// <summary>
     /// Syncs a folder with the folder at the other end of a socket. Sync() offers this folder's entries
     /// (relative path, size, last write time) and sends those the other end asks for; HandleSync() takes
@@ -86,7 +98,7 @@ namespace FileSync
                 string localPath = LocalPath(entry.RelativePath);
                 if (entry.Size < 0)
                     Directory.CreateDirectory(localPath);
-                else if (!IsExcluded(entry.RelativePath) && (!File.Exists(localPath) || File.GetLastWriteTimeUtc(localPath).Ticks < entry.LastWriteTicks))
+                else if (!IsExcluded(entry.RelativePath) && (!File.Exists(localPath) || SyncFileHelper.IsNewer(entry.LastWriteTicks, File.GetLastWriteTimeUtc(localPath).Ticks)))
                     wanted.Add(entry);
             }
             writer.Write(wanted.Count);

@@ -16,9 +16,9 @@ namespace FileSyncHelper
         public static void SyncFile(string fileA, string fileB)
         {
             bool hasA = File.Exists(fileA), hasB = File.Exists(fileB);
-            if (hasA && (!hasB || File.GetLastWriteTimeUtc(fileA) > File.GetLastWriteTimeUtc(fileB)))
+            if (hasA && (!hasB || IsNewer(fileA, fileB)))
                 CopyFile(fileA, fileB);
-            else if (hasB && (!hasA || File.GetLastWriteTimeUtc(fileB) > File.GetLastWriteTimeUtc(fileA)))
+            else if (hasB && (!hasA || IsNewer(fileB, fileA)))
                 CopyFile(fileB, fileA);
         }
 
@@ -33,9 +33,14 @@ namespace FileSyncHelper
             foreach (FileInfo file in source.GetFiles())
             {
                 string targetFile = Path.Combine(target, file.Name);
-                if (!File.Exists(targetFile) || File.GetLastWriteTimeUtc(targetFile) < file.LastWriteTimeUtc)
+                if (!File.Exists(targetFile) || IsNewer(file.FullName, targetFile))
                     CopyFile(file.FullName, targetFile);
             }
+        }
+
+        private static bool IsNewer(string file, string than)
+        {
+            return FileSync.SyncFileHelper.IsNewer(File.GetLastWriteTimeUtc(file).Ticks, File.GetLastWriteTimeUtc(than).Ticks);
         }
 
         private static void CopyFile(string source, string target)
