@@ -654,7 +654,7 @@ namespace Private.Cloud.UI
                             type = udtRenamed.Rows[i]["FILETYPE"].ToString();
                             oldfilepath = udtRenamed.Rows[i]["OLDFILENAME"].ToString();
                             newfilepath = udtRenamed.Rows[i]["NEWFILENAME"].ToString();
-                            if (oldfilepath.StartsWith(userServerFolderPath + "\\"))
+                            if (oldfilepath.StartsWith(userServerFolderPath + Path.DirectorySeparatorChar))
                             {
                                 count++;
                                 oldfilepath = oldfilepath.Replace(userServerFolderPath, userLocalFolderPath);
@@ -671,7 +671,7 @@ namespace Private.Cloud.UI
                         Send(handler, AppGlobals.cmdRENAMEFILEEND + AppGlobals.prefix);
                         response = ReceiveWithPrefix(handler);
 
-                        ds.Tables[0].DefaultView.RowFilter = "OLDFILENAME NOT LIKE '" + userServerFolderPath.Replace("'", "''") + "\\%'";
+                        ds.Tables[0].DefaultView.RowFilter = "OLDFILENAME NOT LIKE '" + userServerFolderPath.Replace("'", "''") + Path.DirectorySeparatorChar + "%'";
                         DataTable tbl = ds.Tables[0].DefaultView.ToTable();
                         ds.Tables.RemoveAt(0);
                         ds.Tables.Add(tbl);
@@ -735,7 +735,6 @@ namespace Private.Cloud.UI
                         {
                             try
                             {
-                                Directory.GetAccessControl(fileserverpath);
                                 Directory.CreateDirectory(serversharefolder);
                             }
                             catch
@@ -1146,7 +1145,6 @@ namespace Private.Cloud.UI
                 {
                     try
                     {
-                        File.GetAccessControl(path);
                         File.Delete(path);
                     }
                     catch (Exception ex)
@@ -1191,7 +1189,6 @@ namespace Private.Cloud.UI
                                         {
                                             if (Directory.Exists(destFolderPath))
                                             {
-                                                Directory.GetAccessControl(destFolderPath);
                                                 Directory.Delete(destFolderPath, true);
                                             }
                                         }
@@ -1208,7 +1205,6 @@ namespace Private.Cloud.UI
                                     {
                                         if (Directory.Exists(destFolderPath))
                                         {
-                                            Directory.GetAccessControl(destFolderPath);
                                             Directory.Delete(destFolderPath, true);
                                         }
                                     }
@@ -1224,7 +1220,6 @@ namespace Private.Cloud.UI
                                     ICSharpCode.SharpZipLib.Zip.ZipEntry entry = new ICSharpCode.SharpZipLib.Zip.ZipEntry(destFolderPath);
                                     try
                                     {
-                                        File.GetAccessControl(fileName);
                                     }
                                     catch (Exception ex)
                                     {
@@ -1247,7 +1242,6 @@ namespace Private.Cloud.UI
                                     {
                                         if (File.Exists(destFolderPath))
                                         {
-                                            File.GetAccessControl(destFolderPath);
                                             File.Delete(destFolderPath);
                                         }
                                     }
@@ -1559,7 +1553,6 @@ namespace Private.Cloud.UI
                                 {
                                     try
                                     {
-                                        Directory.GetAccessControl(serverDirectory);
                                         Directory.Delete(serverDirectory, true);
                                     }
                                     catch (Exception ex)
@@ -1581,7 +1574,6 @@ namespace Private.Cloud.UI
                                 {
                                     try
                                     {
-                                        File.GetAccessControl(serverFile);
                                         File.Delete(serverFile);
                                     }
                                     catch (Exception ex)
@@ -1659,7 +1651,6 @@ namespace Private.Cloud.UI
                 ExtractZipFile(archiveName, serverFolderPath, userfolderpath, fileExtractPaths);
                 try
                 {
-                    File.GetAccessControl(archiveName);
                     File.Delete(archiveName);
                 }
                 catch(Exception ex1)

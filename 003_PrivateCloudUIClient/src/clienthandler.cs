@@ -185,7 +185,6 @@ namespace Private.Cloud.UI.Client
                 FilesToDeleteOnClient.Clear();
 
                 filesToDownloadOnClient = "";
-                clientInfo.IsDownloadDone = false;
             }
         }
 
@@ -1312,7 +1311,6 @@ namespace Private.Cloud.UI.Client
                 ExtractZipFile(filename, clientfolderpath, serverfolderpath);
                 try
                 {
-                    File.GetAccessControl(filename);
                     File.Delete(filename);
                 }
                 catch (Exception ex) {
@@ -1477,8 +1475,6 @@ namespace Private.Cloud.UI.Client
                     count++;
                 }
                 Reader.Close();
-                //Make sure the file is updated to server before deleting it
-                File.GetAccessControl(newFileName);
                 File.Delete(newFileName);
 
                 Byte[] sendBytes = Encoding.ASCII.GetBytes("SUCCESS");
@@ -2089,7 +2085,6 @@ namespace Private.Cloud.UI.Client
                                     , string dirEntryId, ListDictionary sourceDict, ListDictionary filesNotExistDict, ref int depth, ref string newEntryId)
         {
             DirectoryInfo root = new DirectoryInfo(strPath + "\\");
-            DirectorySecurity dSecurity = root.GetAccessControl();
 
             //Get rid of DIRECTORY READ-ONLY attributes
             root.Attributes = root.Attributes & ~FileAttributes.ReadOnly;
@@ -2321,7 +2316,6 @@ namespace Private.Cloud.UI.Client
                 {
                     try
                     {
-                        File.GetAccessControl(zipFilename);
                         File.Delete(zipFilename);
                     }
                     catch (Exception ex)
@@ -2369,7 +2363,6 @@ namespace Private.Cloud.UI.Client
                                 {
                                     if (Directory.Exists(fileName))
                                     {
-                                        Directory.GetAccessControl(fileName);
                                         Directory.Delete(fileName, true);
                                     }
                                 }
@@ -2387,7 +2380,6 @@ namespace Private.Cloud.UI.Client
                                 FileInfo file = new FileInfo(folderName);
                                 file.Attributes = FileAttributes.Normal;
 
-                                File.GetAccessControl(folderName);
                                 File.Copy(folderName, fileName, true);
 
                                 newEntry.DateTime = DateTime.Now;
@@ -2407,7 +2399,6 @@ namespace Private.Cloud.UI.Client
                                 {
                                     if (File.Exists(fileName))
                                     {
-                                        File.GetAccessControl(fileName);
                                         File.Delete(fileName);
                                     }
                                 }

@@ -395,7 +395,6 @@ namespace Private.Cloud.UI.Client
             this.btnSyncAll.TabIndex = 7;
             this.btnSyncAll.Text = "Sync All";
             this.btnSyncAll.UseVisualStyleBackColor = true;
-            this.btnSyncAll.Visible = false;
             this.btnSyncAll.Click += new System.EventHandler(this.btnSyncAll_Click);
             // 
             // label2
@@ -436,7 +435,6 @@ namespace Private.Cloud.UI.Client
             this.btnSyncFolder.TabIndex = 3;
             this.btnSyncFolder.Text = "Sync Changes";
             this.btnSyncFolder.UseVisualStyleBackColor = true;
-            this.btnSyncFolder.Visible = false;
             this.btnSyncFolder.Click += new System.EventHandler(this.btnCheckFolder_Click);
             // 
             // gbFolderLocation

@@ -245,7 +245,7 @@ namespace Private.Cloud.Globals
                     XmlNode tmpNode = serverXmlTmp.ImportNode(sharedNode, true);
                     serverXmlTmp.ChildNodes[0].AppendChild(tmpNode);
                 }
-                retStructure = serverXmlTmp.DocumentElement.InnerXml;
+                retStructure = serverXmlTmp.DocumentElement.OuterXml;
             }
             catch (Exception) { }
             return retStructure;
