@@ -19,6 +19,7 @@ namespace PrivateCloud.Tests
             TestServer.Start();
             IntPtr handle = clientForm.Handle; // the handler reports progress through the window
             ClientHandler.ParentForm = clientForm;
+            ClientHandler.ErrorText = "";
         }
 
         /// <summary>Signs the user in on a machine and sets its local folder there, as the first Set does.</summary>

@@ -39,6 +39,7 @@ namespace PrivateCloud.Tests
                     Thread.Sleep(50);
             }
             new BLLUser().CreateAdminUser("admin", CryptographyHelper.GetCryptedText("adminpw", true), MasterFolder, "127.0.0.1", MasterFolder, port, "admin@example.org");
+            ClientHandler.ParentForm = null;
             ClientHandler.ServerIP = "127.0.0.1";
             ClientHandler.Port = port;
         }
