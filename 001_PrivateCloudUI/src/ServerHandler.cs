@@ -479,7 +479,7 @@ namespace Private.Cloud.UI
                                     try
                                     {
                                         string path = row["SERVERPATH"].ToString();
-                                        string serverPath = serverFolderPath + "\\Shared\\" + row["SHARED_BY_USERNAME"].ToString() + path.Substring(path.LastIndexOf("\\"));
+                                        string serverPath = serverFolderPath + "\\Shared\\" + row["SHARED_BY_USERNAME"].ToString() + path.Substring(path.LastIndexOf(Path.DirectorySeparatorChar));
                                         if (row["SHARETYPE"].ToString().Equals("Folder"))
                                         {
                                             FileSyncHelper.SyncHelper.SyncFolder(serverPath, path);
@@ -728,7 +728,7 @@ namespace Private.Cloud.UI
                         {
                         }
                     }
-                    serversharefolder = serversharefolder + fileserverpath.Substring(fileserverpath.LastIndexOf("\\"));
+                    serversharefolder = serversharefolder + fileserverpath.Substring(fileserverpath.LastIndexOf(Path.DirectorySeparatorChar));
                     if (type.Equals("Folder"))
                     {
                         if (!Directory.Exists(serversharefolder))

@@ -1387,7 +1387,7 @@ namespace Private.Cloud.UI.Client
         private static bool IsPathInsideFolder(string path, string baseFolder)
         {
             string basePath = Path.GetFullPath(baseFolder.Length == 0 ? "." : baseFolder);
-            if (!basePath.EndsWith("\\")) basePath += "\\";
+            if (!basePath.EndsWith(Path.DirectorySeparatorChar.ToString())) basePath += Path.DirectorySeparatorChar;
             return Path.GetFullPath(path).StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
         }
 

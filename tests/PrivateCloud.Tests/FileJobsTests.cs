@@ -94,5 +94,98 @@ namespace PrivateCloud.Tests
             Assert.True(File.Exists(Path.Combine(alice.FolderPath, "new.txt")));
             Assert.False(File.Exists(Path.Combine(alice.FolderPath, "old.txt")));
         }
+
+        [Fact]
+        public void SharedFolderIsListedAndCopiedToTheOtherUsersSharedFolder()
+        {
+            TestServer.CreateUser("alice", "pw");
+            string bobId = TestServer.CreateUser("bob", "pw");
+            UserInfo alice = SignInWithFolder("alice", "pw", Environment.MachineName, Local("aliceclient"));
+            string docs = Path.Combine(alice.FolderPath, "docs");
+            Directory.CreateDirectory(docs);
+            File.WriteAllText(Path.Combine(docs, "report.txt"), "r");
+            Assert.True(ClientHandler.CheckFolderChanges(MessageType.UploadFile));
+            ClientHandler.StartCommunication(MessageType.UploadFile, alice, "");
+
+            ClientHandler.StartCommunication(MessageType.SaveSharing, alice, "Folder=" + docs + "|1|1|0|" + bobId);
+            Assert.Equal(ClientState.ActionSuccess, ClientHandler.State);
+            string bobCopy = Path.Combine(TestServer.MasterFolder, "bob", "Shared", "alice", "docs", "report.txt");
+            for (int wait = 0; wait < 100 && !File.Exists(bobCopy); wait++)
+                System.Threading.Thread.Sleep(50); // the server copies after it has answered
+            Assert.Equal("r", File.ReadAllText(bobCopy));
+
+            ClientHandler.StartCommunication(MessageType.LoadSharing, alice, "");
+            Assert.Equal(docs + "*1*1*0*" + bobId, alice.SharingSettings);
+        }
+
+        [Fact]
+        public void UploadAllAndResetReplacesTheServerFolder()
+        {
+            TestServer.CreateUser("alice", "pw");
+            string serverFolder = Path.Combine(TestServer.MasterFolder, "alice");
+            File.WriteAllText(Path.Combine(serverFolder, "stale.txt"), "x");
+            UserInfo alice = SignInWithFolder("alice", "pw", Environment.MachineName, Local("aliceclient"));
+            File.WriteAllText(Path.Combine(alice.FolderPath, "mine.txt"), "m");
+
+            Assert.True(ClientHandler.CheckFolderChanges(MessageType.UploadAllAndReset));
+            ClientHandler.StartCommunication(MessageType.UploadAllAndReset, alice, "");
+            Assert.Equal(ClientState.ActionSuccess, ClientHandler.State);
+            Assert.Equal("m", File.ReadAllText(Path.Combine(serverFolder, "mine.txt")));
+            Assert.False(File.Exists(Path.Combine(serverFolder, "stale.txt")));
+        }
+
+        [Fact]
+        public void MissingFilesAreDownloadedAtTheFirstCheckAfterSignIn()
+        {
+            TestServer.CreateUser("alice", "pw");
+            UserInfo alice = SignInWithFolder("alice", "pw", Environment.MachineName, Local("aliceclient"));
+            Directory.CreateDirectory(Path.Combine(alice.FolderPath, "docs"));
+            File.WriteAllText(Path.Combine(alice.FolderPath, "docs", "kept.txt"), "k");
+            Assert.True(ClientHandler.CheckFolderChanges(MessageType.UploadFile));
+            ClientHandler.StartCommunication(MessageType.UploadFile, alice, "");
+            string folder = alice.FolderPath;
+            ClientHandler.StartCommunication(MessageType.Logout, alice, "");
+            Directory.Delete(Path.Combine(folder, "docs"), true);
+
+            UserInfo again = TestServer.SignIn("alice", "pw");
+            Assert.Equal(folder, again.FolderPath);
+            Assert.True(ClientHandler.CheckFolderChanges(MessageType.UploadFile));
+            ClientHandler.StartCommunication(MessageType.UploadFile, again, "");
+            Assert.Equal("k", File.ReadAllText(Path.Combine(again.FolderPath, "docs", "kept.txt")));
+        }
+
+        [Fact]
+        public void RenameOnTheClientRenamesOnTheServer()
+        {
+            TestServer.CreateUser("alice", "pw");
+            string serverFolder = Path.Combine(TestServer.MasterFolder, "alice");
+            UserInfo alice = SignInWithFolder("alice", "pw", Environment.MachineName, Local("aliceclient"));
+            File.WriteAllText(Path.Combine(serverFolder, "before.txt"), "b");
+
+            ClientHandler.StartCommunication(MessageType.RenameFile, alice, "file~" + Path.Combine(alice.FolderPath, "before.txt") + "~" + Path.Combine(alice.FolderPath, "after.txt"));
+            Assert.Equal(ClientState.ActionSuccess, ClientHandler.State);
+            for (int wait = 0; wait < 100 && !File.Exists(Path.Combine(serverFolder, "after.txt")); wait++)
+                System.Threading.Thread.Sleep(50);
+            Assert.Equal("b", File.ReadAllText(Path.Combine(serverFolder, "after.txt")));
+            Assert.False(File.Exists(Path.Combine(serverFolder, "before.txt")));
+        }
+
+        [Fact]
+        public void SharedUsersSavedWithTheSettingsGetTheFolderUnderTheirSharedFolder()
+        {
+            TestServer.CreateUser("alice", "pw");
+            string bobId = TestServer.CreateUser("bob", "pw");
+            UserInfo alice = SignInWithFolder("alice", "pw", Environment.MachineName, Local("aliceclient"));
+            Directory.CreateDirectory(Path.Combine(alice.FolderPath, "docs"));
+            Directory.CreateDirectory(Path.Combine(TestServer.MasterFolder, "alice", "docs"));
+            File.WriteAllText(Path.Combine(TestServer.MasterFolder, "alice", "docs", "plan.txt"), "p"); // as synced before
+            alice.UserFolderStructure = "<Directory><DirectoryEntry EntryId=\"1\" Depth=\"0\" SharedUsers=\"bob\" SharedUsersIDs=\"" + bobId
+                + "\"><type>folder</type><label>docs</label><filepath>" + Path.Combine(alice.FolderPath, "docs") + "</filepath><permissions>1|1|0</permissions></DirectoryEntry></Directory>";
+
+            ClientHandler.StartCommunication(MessageType.SaveSettings, alice, "");
+            Assert.Equal(ClientState.ActionSuccess, ClientHandler.State);
+            Assert.Equal("p", File.ReadAllText(Path.Combine(TestServer.MasterFolder, "bob", "Shared", "alice", "docs", "plan.txt")));
+            Assert.Contains("SharedByUserName=\"alice\"", TestServer.User("bob")["LASTUSERFOLDERSTRUCTURE"].ToString());
+        }
     }
 }
