@@ -633,6 +633,7 @@ namespace Private.Cloud.UI
                 string oldfilepath = "";
                 string newfilepath = "";
                 string remoteFileEntriesPath = "";
+                userServerFolderPath = Path.GetFullPath(userServerFolderPath); // the folder watcher reports full paths
                 DataTable udtAdmin = userBLL.GetAdminDetail();
                 string adminFolderPath = udtAdmin.Rows[0]["FOLDERPATH"].ToString();
                 remoteFileEntriesPath = adminFolderPath + "\\" + AppGlobals.CONST_RENAMEFILESLISTNAME;
