@@ -2637,7 +2637,7 @@ namespace Private.Cloud.UI
             // 
             this.dataGridViewTextBoxColumn1.DataPropertyName = "username";
             this.dataGridViewTextBoxColumn1.HeaderText = "User Name";
-            this.dataGridViewTextBoxColumn1.Name = "dataGridViewTextBoxColumn1";
+            this.dataGridViewTextBoxColumn1.Name = "username";
             this.dataGridViewTextBoxColumn1.ReadOnly = true;
             this.dataGridViewTextBoxColumn1.Resizable = DataGridViewTriState.True;
             // 
