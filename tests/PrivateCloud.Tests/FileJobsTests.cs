@@ -22,15 +22,11 @@ namespace PrivateCloud.Tests
             ClientHandler.ErrorText = "";
         }
 
-        /// <summary>Signs the user in on a machine and sets its local folder there, as the first Set does.</summary>
-        private UserInfo SignInWithFolder(string userName, string password, string machineName, string folder)
+        /// <summary>Signs the user in and sets the local folder, as the first Set does.</summary>
+        private UserInfo SignInWithFolder(string userName, string password, string folder)
         {
             Directory.CreateDirectory(folder);
-            UserInfo info = new UserInfo();
-            info.UserName = userName;
-            info.Password = Cryptography.CryptographyHelper.GetCryptedText(password, true);
-            info.MachineName = machineName;
-            ClientHandler.StartCommunication(MessageType.Login, info, "");
+            UserInfo info = TestServer.SignIn(userName, password);
             Assert.Equal(ClientState.Authenticated, ClientHandler.State);
             info.FolderPath = folder;
             ClientHandler.StartCommunication(MessageType.SaveSettings, info, "");
@@ -45,7 +41,7 @@ namespace PrivateCloud.Tests
         {
             TestServer.CreateUser("alice", "pw");
             string serverFolder = Path.Combine(TestServer.MasterFolder, "alice");
-            UserInfo alice = SignInWithFolder("alice", "pw", "PC1", Local("aliceclient"));
+            UserInfo alice = SignInWithFolder("alice", "pw", Local("aliceclient"));
             File.WriteAllText(Path.Combine(alice.FolderPath, "one.txt"), "1");
             Directory.CreateDirectory(Path.Combine(alice.FolderPath, "docs"));
             File.WriteAllText(Path.Combine(alice.FolderPath, "docs", "two.txt"), "2");
@@ -70,7 +66,7 @@ namespace PrivateCloud.Tests
         {
             TestServer.CreateUser("alice", "pw");
             string serverFolder = Path.Combine(TestServer.MasterFolder, "alice");
-            UserInfo alice = SignInWithFolder("alice", "pw", Environment.MachineName, Local("aliceclient"));
+            UserInfo alice = SignInWithFolder("alice", "pw", Local("aliceclient"));
             Directory.CreateDirectory(Path.Combine(alice.FolderPath, "sub"));
             File.WriteAllText(Path.Combine(alice.FolderPath, "sub", "fromclient.txt"), "c");
             File.WriteAllText(Path.Combine(serverFolder, "fromserver.txt"), "s");
@@ -100,7 +96,7 @@ namespace PrivateCloud.Tests
         {
             TestServer.CreateUser("alice", "pw");
             string bobId = TestServer.CreateUser("bob", "pw");
-            UserInfo alice = SignInWithFolder("alice", "pw", Environment.MachineName, Local("aliceclient"));
+            UserInfo alice = SignInWithFolder("alice", "pw", Local("aliceclient"));
             string docs = Path.Combine(alice.FolderPath, "docs");
             Directory.CreateDirectory(docs);
             File.WriteAllText(Path.Combine(docs, "report.txt"), "r");
@@ -124,7 +120,7 @@ namespace PrivateCloud.Tests
             TestServer.CreateUser("alice", "pw");
             string serverFolder = Path.Combine(TestServer.MasterFolder, "alice");
             File.WriteAllText(Path.Combine(serverFolder, "stale.txt"), "x");
-            UserInfo alice = SignInWithFolder("alice", "pw", Environment.MachineName, Local("aliceclient"));
+            UserInfo alice = SignInWithFolder("alice", "pw", Local("aliceclient"));
             File.WriteAllText(Path.Combine(alice.FolderPath, "mine.txt"), "m");
 
             Assert.True(ClientHandler.CheckFolderChanges(MessageType.UploadAllAndReset));
@@ -138,7 +134,7 @@ namespace PrivateCloud.Tests
         public void MissingFilesAreDownloadedAtTheFirstCheckAfterSignIn()
         {
             TestServer.CreateUser("alice", "pw");
-            UserInfo alice = SignInWithFolder("alice", "pw", Environment.MachineName, Local("aliceclient"));
+            UserInfo alice = SignInWithFolder("alice", "pw", Local("aliceclient"));
             Directory.CreateDirectory(Path.Combine(alice.FolderPath, "docs"));
             File.WriteAllText(Path.Combine(alice.FolderPath, "docs", "kept.txt"), "k");
             Assert.True(ClientHandler.CheckFolderChanges(MessageType.UploadFile));
@@ -159,7 +155,7 @@ namespace PrivateCloud.Tests
         {
             TestServer.CreateUser("alice", "pw");
             string serverFolder = Path.Combine(TestServer.MasterFolder, "alice");
-            UserInfo alice = SignInWithFolder("alice", "pw", Environment.MachineName, Local("aliceclient"));
+            UserInfo alice = SignInWithFolder("alice", "pw", Local("aliceclient"));
             File.WriteAllText(Path.Combine(serverFolder, "before.txt"), "b");
 
             ClientHandler.StartCommunication(MessageType.RenameFile, alice, "file~" + Path.Combine(alice.FolderPath, "before.txt") + "~" + Path.Combine(alice.FolderPath, "after.txt"));
@@ -175,7 +171,7 @@ namespace PrivateCloud.Tests
         {
             TestServer.CreateUser("alice", "pw");
             string bobId = TestServer.CreateUser("bob", "pw");
-            UserInfo alice = SignInWithFolder("alice", "pw", Environment.MachineName, Local("aliceclient"));
+            UserInfo alice = SignInWithFolder("alice", "pw", Local("aliceclient"));
             Directory.CreateDirectory(Path.Combine(alice.FolderPath, "docs"));
             Directory.CreateDirectory(Path.Combine(TestServer.MasterFolder, "alice", "docs"));
             File.WriteAllText(Path.Combine(TestServer.MasterFolder, "alice", "docs", "plan.txt"), "p"); // as synced before
