@@ -74,7 +74,7 @@ namespace AdvancedDataGridView
                     view.Rows[rowIndex].Cells[column.Index].Style.Padding = new Padding(node.Level * 16, 0, 0, 0);
             }
             nodes.Add(node);
-            return (TreeGridNode)view.Rows[rowIndex];
+            return (TreeGridNode)view.Rows[rowIndex]; // Mono's grid may hold its own copy of the inserted row
         }
 
         public void Clear()
