@@ -1201,7 +1201,7 @@ namespace Private.Cloud.UI
                                         continue;
                                     }
                                     CopyDirectory(fileName, destFolderPath);
-                                    CompressFolder(fileName, destFolderPath, s, folderOffset, currentUserFolderPath, serverFolderPath);
+                                    CompressFolder(Path.GetDirectoryName(fileName), destFolderPath, s, folderOffset, currentUserFolderPath, serverFolderPath);
                                     try
                                     {
                                         if (Directory.Exists(destFolderPath))
@@ -1298,7 +1298,7 @@ namespace Private.Cloud.UI
             string[] folders = Directory.GetDirectories(path);
             foreach (string Folder in folders)
             {
-                CompressFolder(sourcePath + Folder.Substring(Folder.LastIndexOf("\\")),Folder, zipStream, folderOffset, userLocalFolderPath, userServerFolderPath);
+                CompressFolder(sourcePath, Folder, zipStream, folderOffset, userLocalFolderPath, userServerFolderPath);
             }
             return;
         }

@@ -614,7 +614,7 @@ namespace Private.Cloud.UI.Client
                     return;
                 }
 
-                string[] files = filesToDownloadOnClient.Split(Convert.ToChar(AppGlobals.separator2));
+                string[] files = filesToDownloadOnClient.Split(Convert.ToChar(AppGlobals.separator1));
                 string data = ClientInfo.UserName + AppGlobals.separator2 + System.Environment.MachineName + "[" + filesToDownloadOnClient + "]";
 
                 UpdateStatus((files.Length - 1).ToString() + " file(s) or folder(s) missing...", false, false);
@@ -1034,8 +1034,8 @@ namespace Private.Cloud.UI.Client
                                         if (xmlNodes2[0]["bytesSize"].InnerText == xmlNodes2[0]["bytesSize"].InnerText) { }
                                         else
                                         {
-                                            filesToDownload += xmlNodes1[0]["type"].InnerText + split + xmlNodes1[0]["label"].InnerText
-                                                            + split + xmlNodes1[0]["filepath"].InnerText + split + xmlNodes1[0]["bytesSize"].InnerText +
+                                            filesToDownload += xmlNodes1[0]["type"].InnerText + split + xmlNodes1[0]["filepath"].InnerText
+                                                            + split + xmlNodes1[0]["label"].InnerText + split + xmlNodes1[0]["bytesSize"].InnerText +
                                                            AppGlobals.separator1;
                                         }
                                         FilesToDeleteOnClient.Remove(value2.Key);
@@ -1071,8 +1071,8 @@ namespace Private.Cloud.UI.Client
                             string fileToMove = xmlNodes2[0]["filepath"].InnerText;
                             if (!CheckIfParentFolderIsInDownloadList(filesToDownload, fileToMove))
                             {
-                                filesToDownload += xmlNodes2[0]["type"].InnerText + split + xmlNodes2[0]["label"].InnerText
-                                        + split + xmlNodes2[0]["filepath"].InnerText + split + xmlNodes2[0]["bytesSize"].InnerText +
+                                filesToDownload += xmlNodes2[0]["type"].InnerText + split + xmlNodes2[0]["filepath"].InnerText
+                                        + split + xmlNodes2[0]["label"].InnerText + split + xmlNodes2[0]["bytesSize"].InnerText +
                                         AppGlobals.separator1;
                             }
                         }
@@ -2274,7 +2274,7 @@ namespace Private.Cloud.UI.Client
                     {
                         if (xnode["type"].InnerText == "folder")
                         {
-                            filesToDownloadOnClient += xnode["type"].InnerText
+                            filesToDownloadOnClient += xnode["type"].InnerText + AppGlobals.separator2 + xnode["label"].InnerText
                                                     + AppGlobals.separator2 + xnode["filepath"].InnerText
                                                     + AppGlobals.separator1;
                         }
@@ -2291,7 +2291,7 @@ namespace Private.Cloud.UI.Client
             {
                 if (folder["type"].InnerText == "folder")
                 {
-                    filesToDownloadOnClient += folder["type"].InnerText
+                    filesToDownloadOnClient += folder["type"].InnerText + AppGlobals.separator2 + folder["label"].InnerText
                                             + AppGlobals.separator2 + folder["filepath"].InnerText
                                             + AppGlobals.separator1;
                 }

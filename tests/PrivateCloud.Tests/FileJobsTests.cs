@@ -135,19 +135,31 @@ namespace PrivateCloud.Tests
         {
             TestServer.CreateUser("alice", "pw");
             UserInfo alice = SignInWithFolder("alice", "pw", Local("aliceclient"));
-            Directory.CreateDirectory(Path.Combine(alice.FolderPath, "docs"));
-            File.WriteAllText(Path.Combine(alice.FolderPath, "docs", "kept.txt"), "k");
+            string folder = alice.FolderPath;
+            Directory.CreateDirectory(Path.Combine(folder, "docs", "sub"));
+            Directory.CreateDirectory(Path.Combine(folder, "notes"));
+            File.WriteAllText(Path.Combine(folder, "top.txt"), "t");
+            File.WriteAllText(Path.Combine(folder, "docs", "kept.txt"), "k");
+            File.WriteAllText(Path.Combine(folder, "docs", "sub", "deep.txt"), "d");
+            File.WriteAllText(Path.Combine(folder, "notes", "a.txt"), "a");
+            File.WriteAllText(Path.Combine(folder, "notes", "b.txt"), "b");
             Assert.True(ClientHandler.CheckFolderChanges(MessageType.UploadFile));
             ClientHandler.StartCommunication(MessageType.UploadFile, alice, "");
-            string folder = alice.FolderPath;
             ClientHandler.StartCommunication(MessageType.Logout, alice, "");
             Directory.Delete(Path.Combine(folder, "docs"), true);
+            File.Delete(Path.Combine(folder, "notes", "a.txt"));
+            File.Delete(Path.Combine(folder, "notes", "b.txt"));
 
             UserInfo again = TestServer.SignIn("alice", "pw");
-            Assert.Equal(folder, again.FolderPath);
             Assert.True(ClientHandler.CheckFolderChanges(MessageType.UploadFile));
             ClientHandler.StartCommunication(MessageType.UploadFile, again, "");
-            Assert.Equal("k", File.ReadAllText(Path.Combine(again.FolderPath, "docs", "kept.txt")));
+            Assert.True(ClientHandler.ErrorText == "", ClientHandler.ErrorText);
+            Assert.Equal("t", File.ReadAllText(Path.Combine(folder, "top.txt")));
+            Assert.Equal("k", File.ReadAllText(Path.Combine(folder, "docs", "kept.txt")));
+            Assert.Equal("d", File.ReadAllText(Path.Combine(folder, "docs", "sub", "deep.txt")));
+            Assert.Equal("a", File.ReadAllText(Path.Combine(folder, "notes", "a.txt")));
+            Assert.Equal("b", File.ReadAllText(Path.Combine(folder, "notes", "b.txt")));
+            Assert.False(Directory.Exists(Path.Combine(folder, "docs", "docs")));
         }
 
         [Fact]
