@@ -1201,7 +1201,7 @@ namespace Private.Cloud.UI
                                         continue;
                                     }
                                     CopyDirectory(fileName, destFolderPath);
-                                    CompressFolder(Path.GetDirectoryName(fileName), destFolderPath, s, folderOffset, currentUserFolderPath, serverFolderPath);
+                                    CompressFolder(fileName.Substring(0, fileName.LastIndexOf("\\")), destFolderPath, s, folderOffset, currentUserFolderPath, serverFolderPath);
                                     try
                                     {
                                         if (Directory.Exists(destFolderPath))

@@ -46,7 +46,7 @@ namespace PrivateCloud.Tests
 
         public static string CreateUser(string userName, string password)
         {
-            string folder = Path.Combine(MasterFolder, userName);
+            string folder = MasterFolder + "\\" + userName; // as the server window builds it
             Directory.CreateDirectory(folder);
             new BLLUser().CreateUser(userName, CryptographyHelper.GetCryptedText(password, true), folder);
             return new BLLUser().GetUserDetail(userName).Rows[0]["USERID"].ToString();
