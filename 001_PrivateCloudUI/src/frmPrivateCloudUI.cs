@@ -502,7 +502,7 @@ namespace Private.Cloud.UI
                 MessageBox.Show("Folder: " + txtCreateUserFolderPath.Text + " Already assigned to other user.", "", MessageBoxButtons.OK, MessageBoxIcon.Stop);
                 return;
             }
-            else if (noOfUsers == licHelper.licFile.AllowedUsers)
+            else if (noOfUsers >= licHelper.licFile.AllowedUsers)
             {
                 MessageBox.Show("Your software license support only [" + licHelper.licFile.AllowedUsers.ToString() + "] users at this moment. Contact BelreRen support.", "Subscription Not Found", MessageBoxButtons.OK, MessageBoxIcon.Stop);
                 return;
@@ -1742,6 +1742,7 @@ namespace Private.Cloud.UI
             // 
             // tmrLog
             // 
+            this.tmrLog.Enabled = true;
             this.tmrLog.Interval = 1000;
             this.tmrLog.Tick += new EventHandler(this.tmrLog_Tick);
             // 

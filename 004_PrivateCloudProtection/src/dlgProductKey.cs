@@ -14,7 +14,6 @@ namespace Private.Cloud.Protection
         private Button button1;
         private Button btnCancel;
         private Label lblProductKey;
-        private Label lblMessage;
         private readonly string hdSerialNo;
 
         public bool isValid;
@@ -27,13 +26,12 @@ namespace Private.Cloud.Protection
             this.hdSerialNo = hdSerialNo;
             lblProductKey = new Label { Text = "Product key:", Left = 12, Top = 15, AutoSize = true };
             txtProductKey = new TextBox { Text = productKey, Left = 100, Top = 12, Width = 260 };
-            lblMessage = new Label { Left = 12, Top = 45, Width = 350, Height = 35 };
-            button1 = new Button { Text = "Activate", Left = 204, Top = 85 };
-            btnCancel = new Button { Text = "Cancel", Left = 285, Top = 85, DialogResult = DialogResult.Cancel };
+            button1 = new Button { Text = "Activate", Left = 204, Top = 45 };
+            btnCancel = new Button { Text = "Cancel", Left = 285, Top = 45, DialogResult = DialogResult.Cancel };
             button1.Click += button1_Click;
-            Controls.AddRange(new Control[] { lblProductKey, txtProductKey, lblMessage, button1, btnCancel });
+            Controls.AddRange(new Control[] { lblProductKey, txtProductKey, button1, btnCancel });
             Text = "Product key";
-            ClientSize = new System.Drawing.Size(375, 120);
+            ClientSize = new System.Drawing.Size(375, 80);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterScreen;
             MaximizeBox = MinimizeBox = false;
@@ -56,11 +54,11 @@ namespace Private.Cloud.Protection
                     DialogResult = DialogResult.OK;
                 }
                 else
-                    lblMessage.Text = "The product key is not valid.";
+                    MessageBox.Show("The product key is not valid.", "Product Key", MessageBoxButtons.OK, MessageBoxIcon.Stop);
             }
             catch (Exception ex)
             {
-                lblMessage.Text = "The product key could not be checked: " + ex.Message;
+                MessageBox.Show("The product key could not be checked: " + ex.Message, "Product Key", MessageBoxButtons.OK, MessageBoxIcon.Stop);
             }
         }
     }
