@@ -2358,7 +2358,7 @@ namespace Private.Cloud.UI.Client
                                 CopyDirectory(folderName, fileName);
 
                                 UpdateStatus("Compressing folder [" + row["label"].ToString() + "]...", false, true);
-                                CompressFolder(folderName, fileName, zipStream, folderOffset);
+                                CompressFolder(folderName, folderName, zipStream, ClientInfo.FolderPath.Length + 1);
                                 try
                                 {
                                     if (Directory.Exists(fileName))
@@ -2375,7 +2375,7 @@ namespace Private.Cloud.UI.Client
                             {
                                 fileName = fileName.Substring(folderOffset);
 
-                                ZipEntry newEntry = new ZipEntry(fileName);
+                                ZipEntry newEntry = new ZipEntry(folderName.Substring(ClientInfo.FolderPath.Length + 1));
 
                                 FileInfo file = new FileInfo(folderName);
                                 file.Attributes = FileAttributes.Normal;

@@ -52,6 +52,20 @@ namespace PrivateCloud.Tests
             Assert.Equal("1", File.ReadAllText(Path.Combine(serverFolder, "one.txt")));
             Assert.Equal("2", File.ReadAllText(Path.Combine(serverFolder, "docs", "two.txt")));
 
+            // changed and new files below the first level go back to their own folders
+            File.WriteAllText(Path.Combine(alice.FolderPath, "docs", "two.txt"), "two, longer");
+            File.WriteAllText(Path.Combine(alice.FolderPath, "docs", "three.txt"), "3");
+            Directory.CreateDirectory(Path.Combine(alice.FolderPath, "docs", "inner"));
+            File.WriteAllText(Path.Combine(alice.FolderPath, "docs", "inner", "four.txt"), "4");
+            Assert.True(ClientHandler.CheckFolderChanges(MessageType.UploadFile));
+            ClientHandler.StartCommunication(MessageType.UploadFile, alice, "");
+            Assert.True(ClientHandler.ErrorText == "", ClientHandler.ErrorText);
+            Assert.Equal("two, longer", File.ReadAllText(Path.Combine(serverFolder, "docs", "two.txt")));
+            Assert.Equal("3", File.ReadAllText(Path.Combine(serverFolder, "docs", "three.txt")));
+            Assert.Equal("4", File.ReadAllText(Path.Combine(serverFolder, "docs", "inner", "four.txt")));
+            Assert.Equal(new[] { "docs" }, Array.ConvertAll(Directory.GetDirectories(serverFolder), Path.GetFileName));
+            Assert.Equal(new[] { "one.txt" }, Array.ConvertAll(Directory.GetFiles(serverFolder), Path.GetFileName));
+
             File.Delete(Path.Combine(alice.FolderPath, "docs", "two.txt"));
             File.WriteAllText(Path.Combine(alice.FolderPath, "one.txt"), "one, longer");
             Assert.True(ClientHandler.CheckFolderChanges(MessageType.UploadFile));
