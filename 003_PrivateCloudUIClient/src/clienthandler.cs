@@ -2355,21 +2355,8 @@ namespace Private.Cloud.UI.Client
                             //For folder upload only
                             if (row["type"].ToString() == "folder")
                             {
-                                CopyDirectory(folderName, fileName);
-
                                 UpdateStatus("Compressing folder [" + row["label"].ToString() + "]...", false, true);
                                 CompressFolder(folderName, folderName, zipStream, ClientInfo.FolderPath.Length + 1);
-                                try
-                                {
-                                    if (Directory.Exists(fileName))
-                                    {
-                                        Directory.Delete(fileName, true);
-                                    }
-                                }
-                                catch (Exception ex1)
-                                {
-                                    ErrorText += AppGlobals.GetLogText(ex1, "Server", "");
-                                }
                             }
                             else
                             {
@@ -2456,41 +2443,6 @@ namespace Private.Cloud.UI.Client
                 CompressFolder(sourcePath + folder.Substring(folder.LastIndexOf("\\")), folder, zipStream, folderOffset);
         }
 
-        private static void CopyDirectory(string sourcePath, string destPath)
-        {
-            DirectoryInfo folder;
-            if (!Directory.Exists(destPath))
-            {
-                Directory.CreateDirectory(destPath);
-                folder = new DirectoryInfo(destPath);
-                folder.Attributes = FileAttributes.Normal;
-            }
-
-            FileInfo file2;
-            foreach (string file in Directory.GetFiles(sourcePath))
-            {
-                try
-                {
-                    var dest = Path.Combine(destPath, Path.GetFileName(file));
-                    File.Copy(file, dest);
-                    file2 = new FileInfo(dest);
-                    file2.Attributes = FileAttributes.Normal;
-                }
-                catch { }
-            }
-
-            foreach (string subFolder in Directory.GetDirectories(sourcePath))
-            {
-                try
-                {
-                    var dest = Path.Combine(destPath, Path.GetFileName(subFolder));
-                    CopyDirectory(subFolder, dest);
-                }
-                catch { }
-                
-            }
-        }
-        
         private static void ChangeFolderPermissions(string folderPath, FileSystemRights rights, AccessControlType type)
         {
             DirectoryInfo Dinfo = new DirectoryInfo(folderPath);
