@@ -49,7 +49,7 @@ namespace Private.Cloud.UI
             }
             catch (Exception ex)
             {
-
+                State = ServerState.NotAvailable;
             }
 
 
@@ -99,26 +99,35 @@ namespace Private.Cloud.UI
             StateObject state = (StateObject)ar.AsyncState;
             Socket handler = state.workSocket;
 
-            // Read data from the client socket. 
-            int bytesRead = handler.EndReceive(ar);
-
-            if (bytesRead > 0)
+            try
             {
-                // There  might be more data, so store the data received so far.
-                state.request.Append(Encoding.ASCII.GetString(state.buffer, 0, bytesRead));
+                // Read data from the client socket. 
+                int bytesRead = handler.EndReceive(ar);
 
-                // Check for the closing bracket of the header. If it is not there, read 
-                // more data.
-                content = state.request.ToString();
-                if (content.IndexOf("]") > -1)
+                if (bytesRead > 0)
                 {
-                    RespondToClient(handler,state);
+                    // There  might be more data, so store the data received so far.
+                    state.request.Append(Encoding.ASCII.GetString(state.buffer, 0, bytesRead));
+
+                    // Check for the closing bracket of the header. If it is not there, read 
+                    // more data.
+                    content = state.request.ToString();
+                    if (content.IndexOf("]") > -1)
+                    {
+                        RespondToClient(handler,state);
+                    }
+                    else
+                    {
+                        // Not all data received. Get more.
+                        handler.BeginReceive(state.buffer, 0, 1024, 0, ClientRequestCallback, state);
+                    }
                 }
                 else
-                {
-                    // Not all data received. Get more.
-                    handler.BeginReceive(state.buffer, 0, 1024, 0, ClientRequestCallback, state);
-                }
+                    handler.Close();
+            }
+            catch (Exception)
+            {
+                handler.Close();
             }
 
         }
@@ -146,6 +155,7 @@ namespace Private.Cloud.UI
 
             state.Command = Cmd;
             state.ExpectedSize = expectedSize;
+            state.request.Clear(); // the credentials follow the header
 
             SendOKAY(handler, state, AppGlobals.cmdOKAY);
 
@@ -189,61 +199,73 @@ namespace Private.Cloud.UI
             StateObject state = (StateObject)ar.AsyncState;
             Socket handler = state.workSocket;
 
-            int bytesRead = handler.EndReceive(ar);
-
-            if (bytesRead > 0)
+            try
             {
-                state.request.Append(Encoding.ASCII.GetString(state.buffer, 0, bytesRead));
-                content = state.request.ToString();
+                int bytesRead = handler.EndReceive(ar);
 
-                if (bytesRead == state.ExpectedSize)
+                if (bytesRead > 0)
                 {
-                    //we received the full packet        
-                    BLLUser objUser = new BLLUser();
-                    DataTable dt;
-                    bool bSendMessage = true;
+                    state.request.Append(Encoding.ASCII.GetString(state.buffer, 0, bytesRead));
+                    content = state.request.ToString();
 
-                    string userName = content.Substring(0, content.IndexOf("~"));
-                    string password = content.Substring(content.IndexOf("~") + 1);
-
-
-                    switch (state.Command)
+                    if (content.Length >= state.ExpectedSize)
                     {
-                        case "LOGIN":
-                            dt = objUser.GetUserDetail(userName);
-                            if (dt.Rows.Count > 0 && password == dt.Rows[0]["PASSWORD"].ToString())
-                            {
-                                string homefolder = dt.Rows[0]["FOLDERPATH"].ToString();
-                                state.Command = AppGlobals.cmdFOLDER;
-                                state.request.Append(homefolder);
-                                state.ExpectedSize = homefolder.Length;
-                            }
-                            else
-                                state.Command = AppGlobals.cmdINCORRECTPWD;
-                            break;
-                    }
+                        //we received the full packet        
+                        BLLUser objUser = new BLLUser();
+                        DataTable dt;
+                        bool bSendMessage = true;
+                        string response = "";
+
+                        int separator = content.IndexOf("~");
+                        string userName = separator < 0 ? "" : content.Substring(0, separator);
+                        string password = separator < 0 ? "" : content.Substring(separator + 1);
 
 
-                    if (bSendMessage)
-                    {
-                        byte[] outBytes = Encoding.ASCII.GetBytes(state.Command + "[" + state.ExpectedSize.ToString() + "]");
-                        handler.Send(outBytes);
-                        bytesRead = handler.Receive(outBytes, SocketFlags.None);
-                        string strControl = Encoding.ASCII.GetString(outBytes);
-                        if (strControl == AppGlobals.cmdOKAY)
+                        switch (state.Command)
                         {
-                            outBytes = Encoding.ASCII.GetBytes(AppGlobals.cmdEND);
-                            handler.Send(outBytes);
-
+                            case "LOGIN":
+                                dt = objUser.GetUserDetail(userName);
+                                if (separator >= 0 && dt.Rows.Count > 0 && password == dt.Rows[0]["PASSWORD"].ToString())
+                                {
+                                    string homefolder = dt.Rows[0]["FOLDERPATH"].ToString();
+                                    state.Command = AppGlobals.cmdFOLDER;
+                                    response = homefolder;
+                                    state.ExpectedSize = homefolder.Length;
+                                }
+                                else
+                                    state.Command = AppGlobals.cmdINCORRECTPWD;
+                                break;
                         }
-                    }
-                }
 
+
+                        if (bSendMessage)
+                        {
+                            byte[] outBytes = Encoding.ASCII.GetBytes(state.Command + "[" + state.ExpectedSize.ToString() + "]");
+                            handler.Send(outBytes);
+                            bytesRead = handler.Receive(outBytes, SocketFlags.None);
+                            string strControl = Encoding.ASCII.GetString(outBytes, 0, bytesRead);
+                            if (strControl == AppGlobals.cmdOKAY)
+                            {
+                                outBytes = Encoding.ASCII.GetBytes(response + AppGlobals.cmdEND);
+                                handler.Send(outBytes);
+
+                            }
+                        }
+                        handler.Close();
+                    }
+                    else
+                    {
+                        // Not all data received. Get more.
+                        handler.BeginReceive(state.buffer, 0, state.ExpectedSize - content.Length, 0, ReceiveDataCallback, state);
+                    }
+
+                }
+                else
+                    handler.Close();
             }
-            else
+            catch (Exception)
             {
-                // Not all data received. Get more.
-                handler.BeginReceive(state.buffer, 0, 1024, 0, ReceiveDataCallback, state);
+                handler.Close();
             }
 
         }

@@ -573,6 +573,8 @@ namespace Private.Cloud.UI
                             serverFolderPath = udtUser.Rows[0]["serverfolderpath"].ToString();
                             oldpath = oldpath.Replace(userfolderpath, serverFolderPath);
                             newpath = newpath.Replace(userfolderpath, serverFolderPath);
+                            if (!AppGlobals.IsPathInsideFolder(oldpath, serverFolderPath) || !AppGlobals.IsPathInsideFolder(newpath, serverFolderPath))
+                                type = "";
                             if (type.ToLower() == "file")
                             {
                                 if (File.Exists(oldpath))
@@ -592,8 +594,13 @@ namespace Private.Cloud.UI
                             string[] user = strResponse.Split(Convert.ToChar(AppGlobals.separator1));
                             userId = user[0];
                             string newpassword = user[1];
-                            int result = userBLL.ChangeUserPassword(int.Parse(userId), newpassword);
-                            sendOkay = true;
+                            udtUser = userBLL.GetUserDetailById(userId);
+                            // the change is taken only with the user's current password
+                            if (user.Length > 2 && udtUser.Rows.Count > 0 && user[2] == udtUser.Rows[0]["PASSWORD"].ToString())
+                            {
+                                int result = userBLL.ChangeUserPassword(int.Parse(userId), newpassword);
+                                sendOkay = true;
+                            }
                             break;
                         }
                 }
@@ -1174,6 +1181,8 @@ namespace Private.Cloud.UI
                                     fileName = attributes[2];
                                 else fileName = attributes[1] + "\\" + attributes[2];
                                 fileName = fileName.Replace(lastUserFolderPath, serverFolderPath);
+                                if (!AppGlobals.IsPathInsideFolder(fileName, serverFolderPath))
+                                    continue;
                                 string entryName = fileName.Substring(fileName.LastIndexOf("\\") + 1);
                                 string destFolderPath = currentpath + "\\" + entryName;
 
@@ -1680,7 +1689,7 @@ namespace Private.Cloud.UI
                 {
                     if (!zipEntry.IsFile)
                     {
-                        if (zipEntry.Size == 0)
+                        if (zipEntry.Size == 0 && AppGlobals.IsPathInsideFolder(outFolder + "\\" + zipEntry.Name, outFolder))
                             Directory.CreateDirectory(outFolder + "\\" + zipEntry.Name);
                         continue;
                     }
@@ -1688,12 +1697,11 @@ namespace Private.Cloud.UI
                         String entryFileName = zipEntry.Name.Replace("/", "\\");
 
                         byte[] buffer = new byte[4096];     // 4K is optimum
+                        // the entry name is the path under the user's folder
+                        String fullZipToPath = Path.Combine(outFolder, entryFileName);
+                        if (!AppGlobals.IsPathInsideFolder(fullZipToPath, outFolder))
+                            continue;
                         Stream zipStream = zf.GetInputStream(zipEntry);
-
-                        string extractPath = "";
-                        if (zipEntry.Comment != null)
-                            extractPath = zipEntry.Comment;
-                        String fullZipToPath = Path.Combine(outFolder, extractPath.Replace(userfolderpath + "\\", ""), outFolder + "\\" + entryFileName);
                         string directoryName = Path.GetDirectoryName(fullZipToPath);
                         if (directoryName.Length > 0)
                         {
@@ -1730,27 +1738,30 @@ namespace Private.Cloud.UI
 
         private static string ReceiveData(Socket client, int length)
         {
+            int expected = length;
             if (length == 0) length = 1024;
             byte[] bytes = new byte[length];
-            client.Receive(bytes, length, 0);
-            string temp = Encoding.ASCII.GetString(bytes);
-            while (temp.Length != length)
+            int received = client.Receive(bytes, length, 0);
+            while (received < expected)
             {
-                client.Receive(bytes, 0);
-                temp = temp + Encoding.ASCII.GetString(bytes);
+                int read = client.Receive(bytes, received, length - received, 0);
+                if (read == 0)
+                    throw new SocketException((int)SocketError.ConnectionReset);
+                received += read;
             }
-            return temp;
+            return Encoding.ASCII.GetString(bytes, 0, received);
 
         }
         private static string ReceiveWithPrefix(Socket mySocket)
         {
             byte[] bytes = new byte[1024];
-            mySocket.Receive(bytes, 0);
-            string returnMsg = Encoding.ASCII.GetString(bytes);
+            string returnMsg = "";
             while (returnMsg.IndexOf(AppGlobals.prefix) < 0)
             {
-                mySocket.Receive(bytes, 0);
-                returnMsg = returnMsg + Encoding.ASCII.GetString(bytes);
+                int read = mySocket.Receive(bytes, 0);
+                if (read == 0)
+                    throw new SocketException((int)SocketError.ConnectionReset);
+                returnMsg = returnMsg + Encoding.ASCII.GetString(bytes, 0, read);
             }
             returnMsg = returnMsg.Substring(0, returnMsg.IndexOf(AppGlobals.prefix));
             return returnMsg;
@@ -1758,12 +1769,13 @@ namespace Private.Cloud.UI
         private static string ReceiveClientRequest(Socket client)
         {
             byte[] bytes = new byte[1024];
-            client.Receive(bytes,0);
-            string request = Encoding.ASCII.GetString(bytes);
+            string request = "";
             while (request.IndexOf("]") < 0)
             {
-                client.Receive(bytes, 0);
-                request = request + Encoding.ASCII.GetString(bytes);
+                int read = client.Receive(bytes, 0);
+                if (read == 0)
+                    throw new SocketException((int)SocketError.ConnectionReset);
+                request = request + Encoding.ASCII.GetString(bytes, 0, read);
             }
             request = request.Substring(0, request.IndexOf("]") + 1);
             return request;
@@ -1801,7 +1813,7 @@ namespace Private.Cloud.UI
                 fileName = Encoding.ASCII.GetString(fileData, 8, filePathLen);
                 int readBytesTill = 8 + filePathLen;
                 fileLength = bytesReceived - readBytesTill;
-                string currentrunningPath = fileName.Substring(0, fileName.LastIndexOf("#"));
+                string currentrunningPath = Path.GetFileName(fileName.Substring(0, fileName.LastIndexOf("#")));
 
                 if (File.Exists(currentrunningPath))
                     File.Delete(currentrunningPath);
@@ -1810,7 +1822,7 @@ namespace Private.Cloud.UI
                 if (isFirstPacket)
                 {
                     writer = new BinaryWriter(File.Open(fileName, FileMode.Append));
-                    writer.Write(fileData, 0, bytesReceived);
+                    writer.Write(fileData, readBytesTill, fileLength);
                 }
 
                 bool isFileRead = true;
@@ -1819,6 +1831,8 @@ namespace Private.Cloud.UI
                     if (fileLength < fileSize)
                     {
                         bytesReceived = client.Receive(fileData);
+                        if (bytesReceived == 0)
+                            throw new SocketException((int)SocketError.ConnectionReset);
                         writer.Write(fileData, 0, bytesReceived);
                         fileLength = fileLength + bytesReceived;
                     }

@@ -73,6 +73,9 @@ namespace Private.Cloud.UI
             }
             catch (Exception e)
             {
+                // a structure that can't be read is not saved over
+                btnSave.Enabled = false;
+                MessageBox.Show(e.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Stop);
             }
         }
 
@@ -168,7 +171,15 @@ namespace Private.Cloud.UI
 
         private void SaveFolderPermissions()
         {
-            GetFolderPermissions(xmlDoc.ChildNodes[0], grdFolder.Nodes);
+            try
+            {
+                GetFolderPermissions(xmlDoc.ChildNodes[0], grdFolder.Nodes);
+            }
+            catch (Exception)
+            {
+                MessageBox.Show(AppGlobals.msgRecordNotSaved);
+                return;
+            }
             BLLUser objUser = new BLLUser();
             objUser.UpdateUserFolderStructure(userId.ToString(), xmlDoc.OuterXml);
             MessageBox.Show(AppGlobals.msgSettingsSaved);
@@ -177,37 +188,29 @@ namespace Private.Cloud.UI
 
         private void GetFolderPermissions(XmlNode folderItem, TreeGridNodeCollection DirEntries)
         {
-            try
+            string data = "";
+            XmlNodeList xmlTreeGridNodes;
+            
+
+            if (DirEntries.Count == 0)
             {
-                string data = "";
-                XmlNodeList xmlTreeGridNodes;
-                
-
-                if (DirEntries.Count == 0)
-                {
-                    data = GetPermissionValue(DirEntries[0].Cells[1].Value.ToString()) + "|" + GetPermissionValue(DirEntries[0].Cells[2].Value.ToString()) + "|" + GetPermissionValue(DirEntries[0].Cells[3].Value.ToString());
-                    if (folderItem.Name == "DirectoryEntry")
-                        folderItem["permissions"].InnerText = data;
-                }
-                xmlTreeGridNodes = folderItem.SelectNodes("DirectoryEntry");
-
-                for (int columnindex = 0; columnindex < xmlTreeGridNodes.Count; columnindex++)
-                {
-                    data = GetPermissionValue(DirEntries[columnindex].Cells[1].Value.ToString()) + "|" + GetPermissionValue(DirEntries[columnindex].Cells[2].Value.ToString()) + "|" + GetPermissionValue(DirEntries[columnindex].Cells[3].Value.ToString());
-
-                    if (xmlTreeGridNodes[columnindex]["permissions"] != null)
-                        xmlTreeGridNodes[columnindex]["permissions"].InnerText = data;
-
-                    if (DirEntries[columnindex].Nodes.Count > 0)
-                    {
-                        GetFolderPermissions(xmlTreeGridNodes[columnindex], DirEntries[columnindex].Nodes);
-                    }
-                }
-
+                data = GetPermissionValue(DirEntries[0].Cells[1].Value.ToString()) + "|" + GetPermissionValue(DirEntries[0].Cells[2].Value.ToString()) + "|" + GetPermissionValue(DirEntries[0].Cells[3].Value.ToString());
+                if (folderItem.Name == "DirectoryEntry")
+                    folderItem["permissions"].InnerText = data;
             }
-            catch (Exception e)
-            {
+            xmlTreeGridNodes = folderItem.SelectNodes("DirectoryEntry");
 
+            for (int columnindex = 0; columnindex < xmlTreeGridNodes.Count; columnindex++)
+            {
+                data = GetPermissionValue(DirEntries[columnindex].Cells[1].Value.ToString()) + "|" + GetPermissionValue(DirEntries[columnindex].Cells[2].Value.ToString()) + "|" + GetPermissionValue(DirEntries[columnindex].Cells[3].Value.ToString());
+
+                if (xmlTreeGridNodes[columnindex]["permissions"] != null)
+                    xmlTreeGridNodes[columnindex]["permissions"].InnerText = data;
+
+                if (DirEntries[columnindex].Nodes.Count > 0)
+                {
+                    GetFolderPermissions(xmlTreeGridNodes[columnindex], DirEntries[columnindex].Nodes);
+                }
             }
         }
 

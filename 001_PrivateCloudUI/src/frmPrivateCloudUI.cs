@@ -451,12 +451,12 @@ namespace Private.Cloud.UI
         {
             try
             {
-                // Any missing column or a header row (RowIndex -1) throws, and the empty catch
-                // ignores the double-click.
+                // A header row (RowIndex -1) throws, and the empty catch ignores the double-click.
+                // The grid has no password: it is read from the user's row as stored.
                 LoadUserData((grdUsers["ID", e.RowIndex].Value.ToString()),
-                                            grdUsers["USERNAME", e.RowIndex].Value.ToString(),
-                                            grdUsers["PASSWORD", e.RowIndex].Value.ToString(),
-                                            grdUsers["SERVERFOLDERPATH", e.RowIndex].Value.ToString());
+                                            grdUsers["Username", e.RowIndex].Value.ToString(),
+                                            new BLLUser().GetUserDetailById(grdUsers["ID", e.RowIndex].Value.ToString()).Rows[0]["PASSWORD"].ToString(),
+                                            grdUsers["FOLDERPATH", e.RowIndex].Value.ToString());
             }
             catch (Exception) { }
         }
@@ -492,7 +492,7 @@ namespace Private.Cloud.UI
             // Excludes the admin row, so the count covers ordinary users only.
             int noOfUsers = grdUsers.Rows.Count - 1;            
             
-            if (objUser.isUserExist(txtCreateUsername.Text) > 0)
+            if (btnCreateUser.Text == "Create" && objUser.isUserExist(txtCreateUsername.Text) > 0)
             {
                 MessageBox.Show("Username is Already Exist!", "", MessageBoxButtons.OK, MessageBoxIcon.Stop);
                 return;
@@ -604,10 +604,9 @@ namespace Private.Cloud.UI
         public void LoadUserData(string userid, string userName,
                                             string pwd, string folder)
         {
-            InitializeComponent();
             userId = userid;
             gpCreateUSer.Text = "Modify user";
-            txtUsername.Text = userName;
+            txtCreateUsername.Text = userName;
             txtCreatePassword.Text = pwd;
             txtCreateUserFolderPath.Text = folder;
             btnCreateUser.Text = "Save";
@@ -626,6 +625,9 @@ namespace Private.Cloud.UI
             txtCreateUsername.Text = "";
             txtCreatePassword.Text = "";
             txtCreateUserFolderPath.Text = adminFolderPath;
+            btnCreateUser.Text = "Create";
+            txtCreateUsername.Enabled = true;
+            txtCreatePassword.Enabled = true;
         }
 
         private void btnChangePwd_Click(object sender, EventArgs e)

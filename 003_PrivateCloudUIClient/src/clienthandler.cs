@@ -581,7 +581,7 @@ namespace Private.Cloud.UI.Client
         private static void HandleChangePwd(Socket client, MessageType message, string data)
         {
             string newPw = data;
-            data = ClientInfo.UserId.ToString() + AppGlobals.separator1 + newPw;
+            data = ClientInfo.UserId.ToString() + AppGlobals.separator1 + newPw + AppGlobals.separator1 + ClientInfo.Password;
 
             SendCommandToServer(client, message, data);
             if (!GetServerOK(client))
@@ -1338,7 +1338,7 @@ namespace Private.Cloud.UI.Client
                     if (!zipEntry.IsFile) {
                         if (zipEntry.Size == 0) {
                             string dirPath = outFolder + "\\" + zipEntry.Name;
-                            if (IsPathInsideFolder(dirPath, outFolder))
+                            if (AppGlobals.IsPathInsideFolder(dirPath, outFolder))
                                 System.IO.Directory.CreateDirectory(dirPath);
                         }
                         continue; // Ignore directories
@@ -1356,7 +1356,7 @@ namespace Private.Cloud.UI.Client
                     if (zipEntry.Comment != null)
                     {
                         fullZipToPath = zipEntry.Comment + "\\" + entryFileName;
-                        if (!IsPathInsideFolder(fullZipToPath, outFolder)) continue;
+                        if (!AppGlobals.IsPathInsideFolder(fullZipToPath, outFolder)) continue;
                     }
                     folderName = Path.GetDirectoryName(fullZipToPath);
 
@@ -1384,13 +1384,6 @@ namespace Private.Cloud.UI.Client
                 }
             }
         }
-        private static bool IsPathInsideFolder(string path, string baseFolder)
-        {
-            string basePath = Path.GetFullPath(baseFolder.Length == 0 ? "." : baseFolder);
-            if (!basePath.EndsWith(Path.DirectorySeparatorChar.ToString())) basePath += Path.DirectorySeparatorChar;
-            return Path.GetFullPath(path).StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
-        }
-
         private static void SendFileToServer(Socket client, string folderPath, string oldFileName, string newFileName)
         {
             int buff = (16 * 1024) * 1024;

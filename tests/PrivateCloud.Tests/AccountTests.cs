@@ -1,9 +1,11 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Windows.Forms;
 using Cryptography;
 using Private.Cloud.BLL;
 using Private.Cloud.Globals;
+using Private.Cloud.Protection;
 using Private.Cloud.UI;
 using Private.Cloud.UI.Client;
 using Xunit;
@@ -68,6 +70,33 @@ namespace PrivateCloud.Tests
         }
 
         [Fact]
+        public void DoubleClickingAUserLoadsItForEditingAndClearingReturnsToCreate()
+        {
+            string id = TestServer.CreateUser("erin", "erinpw");
+            LicenseHelper trial = new LicenseHelper();
+            MessageBoxes.Answer(() => trial.Activation());
+            frmPrivateCloudUI form = new frmPrivateCloudUI { licHelper = trial };
+            IntPtr handle = form.Handle;
+            foreach (string step in new[] { "LoadPreferences", "RefreshUserList" })
+                typeof(frmPrivateCloudUI).GetMethod(step, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+            DataGridView users = (DataGridView)typeof(frmPrivateCloudUI).GetField("grdUsers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+            int row = 0;
+            while (users["ID", row].Value.ToString() != id) row++;
+
+            typeof(frmPrivateCloudUI).GetMethod("grdUsers_CellDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(form, new object[] { users, new DataGridViewCellEventArgs(1, row) });
+            Assert.Equal("Save", form.btnCreateUser.Text);
+            Assert.Equal("erin", form.txtCreateUsername.Text);
+            Assert.False(form.txtCreateUsername.Enabled);
+            Assert.Equal(TestServer.User("erin")["PASSWORD"].ToString(), form.txtCreatePassword.Text);
+            Assert.Equal(TestServer.User("erin")["SERVERFOLDERPATH"].ToString(), form.txtCreateUserFolderPath.Text);
+
+            form.ClearUserData();
+            Assert.Equal("Create", form.btnCreateUser.Text);
+            Assert.True(form.txtCreateUsername.Enabled && form.txtCreatePassword.Enabled);
+        }
+
+        [Fact]
         public void SettingsPasswordAndSignOutReachTheServer()
         {
             string id = TestServer.CreateUser("bob", "bobpw");
@@ -86,6 +115,14 @@ namespace PrivateCloud.Tests
             UserInfo again = TestServer.SignIn("bob", "bobpw");
             Assert.Equal(bob.FolderPath, again.FolderPath);
             Assert.Equal(10, again.AutoSynchTime);
+
+            // another user's id with bob's password changes nothing
+            string daveId = TestServer.CreateUser("dave", "davepw");
+            UserInfo asDave = TestServer.SignIn("bob", "bobpw");
+            asDave.UserId = int.Parse(daveId);
+            ClientHandler.StartCommunication(MessageType.ChangePwd, asDave, CryptographyHelper.GetCryptedText("taken", true));
+            Assert.NotEqual(ClientState.ActionSuccess, ClientHandler.State);
+            Assert.Equal(CryptographyHelper.GetCryptedText("davepw", true), TestServer.User("dave")["PASSWORD"].ToString());
 
             ClientHandler.StartCommunication(MessageType.ChangePwd, again, CryptographyHelper.GetCryptedText("newpw", true));
             Assert.Equal(ClientState.ActionSuccess, ClientHandler.State);

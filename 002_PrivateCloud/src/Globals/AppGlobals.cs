@@ -210,6 +210,13 @@ namespace Private.Cloud.Globals
             return dirEntryId;
         }
 
+        public static bool IsPathInsideFolder(string path, string baseFolder)
+        {
+            string basePath = Path.GetFullPath(baseFolder.Length == 0 ? "." : baseFolder);
+            if (!basePath.EndsWith(Path.DirectorySeparatorChar.ToString())) basePath += Path.DirectorySeparatorChar;
+            return Path.GetFullPath(path).StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
+        }
+
         public static string MergeStructures(string userStructure, string serverStructure)
         {
             string retStructure = "";
