@@ -1701,13 +1701,13 @@ namespace Private.Cloud.UI
                         String fullZipToPath = Path.Combine(outFolder, entryFileName);
                         if (!AppGlobals.IsPathInsideFolder(fullZipToPath, outFolder))
                             continue;
-                        Stream zipStream = zf.GetInputStream(zipEntry);
                         string directoryName = Path.GetDirectoryName(fullZipToPath);
                         if (directoryName.Length > 0)
                         {
                             Directory.CreateDirectory(directoryName);
                         }
 
+                        using (Stream zipStream = zf.GetInputStream(zipEntry))
                         using (FileStream Streamwriter = File.Create(fullZipToPath))
                         {
                             ICSharpCode.SharpZipLib.Core.StreamUtils.Copy(zipStream, Streamwriter, buffer);

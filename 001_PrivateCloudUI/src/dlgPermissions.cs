@@ -173,7 +173,8 @@ namespace Private.Cloud.UI
         {
             try
             {
-                GetFolderPermissions(xmlDoc.ChildNodes[0], grdFolder.Nodes);
+                if (grdFolder.Nodes.Count > 0)
+                    GetFolderPermissions(xmlDoc.ChildNodes[0], grdFolder.Nodes);
             }
             catch (Exception)
             {

@@ -551,7 +551,7 @@ namespace Private.Cloud.UI.Client
             catch (Exception ex)
             {
                 ErrorText += AppGlobals.GetLogText(ex, "Server", "");
-                State = ClientState.ActionSuccess;
+                State = ClientState.Disconnected;
             }
         }
 
@@ -771,10 +771,7 @@ namespace Private.Cloud.UI.Client
                 return input;
             else
             {
-                input = input.Replace("'", char.Parse("1").ToString());
-                input = input.Replace("\"", char.Parse("2").ToString());
-                input = input.Replace(char.Parse("1").ToString(), "',\"'\",'");
-                input = input.Replace(char.Parse("2").ToString(), "','\"','");
+                input = input.Replace("'", "',\"'\",'");
                 input = "concat('','" + input + "')";
 
                 return input;
@@ -1194,19 +1191,21 @@ namespace Private.Cloud.UI.Client
 
                 fileLength = 8 + rFileNameLength;
                 LeftData = recv - fileLength;
-                Name = Name.Substring(0, Name.LastIndexOf("#"));
+                Name = Path.GetFileName(Name.Substring(0, Name.LastIndexOf("#")));
 
                 string fileNameToSave = Name;
                 if (File.Exists(fileNameToSave)) File.Delete(fileNameToSave);
                 Writer = new BinaryWriter(File.Open(fileNameToSave, FileMode.Append));
 
-                Writer.Write(buffer, 0, recv);
+                Writer.Write(buffer, fileLength, LeftData);
 
                 while (true)
                 {
                     if (LeftData < (totalLength))
                     {
                         recv = client.Receive(buffer);
+                        if (recv == 0)
+                            throw new SocketException((int)SocketError.ConnectionReset);
                         Writer.Write(buffer, 0, recv);
                         LeftData += recv;
                     }
@@ -1348,8 +1347,6 @@ namespace Private.Cloud.UI.Client
                     
                     byte[] readBuffer = new byte[4096];
 
-                    Stream zipStream = zf.GetInputStream(zipEntry);
-
                     String fullZipToPath = "";
                     string folderName = "";
 
@@ -1368,6 +1365,7 @@ namespace Private.Cloud.UI.Client
                     // Unzip file in buffered chunks. This is just as fast as unpacking to a buffer the full size
                     // of the file, but does not waste memory.
                     // The "using" will close the stream even if an exception occurs.
+                    using (Stream zipStream = zf.GetInputStream(zipEntry))
                     using (FileStream streamWriter = File.Create(fullZipToPath))
                     {
                         StreamUtils.Copy(zipStream, streamWriter, readBuffer);
@@ -1389,7 +1387,6 @@ namespace Private.Cloud.UI.Client
             int buff = (16 * 1024) * 1024;
             BinaryReader Reader = null;
             string FilePath = "";
-            string status = "";
 
             try
             {
@@ -1558,6 +1555,7 @@ namespace Private.Cloud.UI.Client
                 if (Reader != null) Reader.Close();
                 if (File.Exists(FilePath)) File.Delete(FilePath);
                 if (File.Exists(newFileName)) File.Delete(newFileName);
+                throw; // the upload stops: the server has not got the file
             }
         }
 
@@ -1750,13 +1748,14 @@ namespace Private.Cloud.UI.Client
         private static string ReceiveServerResponse(Socket client)
         {
             Byte[] buffer = new Byte[1024];
-            int bytes = client.Receive(buffer, SocketFlags.None);
-            string reply = Encoding.ASCII.GetString(buffer);
+            string reply = "";
 
             while (reply.IndexOf("]") < 0)
             {
-                bytes = client.Receive(buffer, SocketFlags.None);
-                reply += Encoding.ASCII.GetString(buffer);
+                int bytes = client.Receive(buffer, SocketFlags.None);
+                if (bytes == 0)
+                    throw new SocketException((int)SocketError.ConnectionReset);
+                reply += Encoding.ASCII.GetString(buffer, 0, bytes);
             }
             reply = reply.Substring(0, reply.IndexOf("]") + 1);
 
@@ -1765,30 +1764,33 @@ namespace Private.Cloud.UI.Client
 
         private static string ReceiveData(Socket client, int length)
         {
+            int expected = length;
             if (length == 0) length = BufferSize;
 
             Byte[] buffer = new Byte[length];
-            client.Receive(buffer, length, SocketFlags.None);
-            string str = Encoding.ASCII.GetString(buffer);
+            int received = client.Receive(buffer, length, SocketFlags.None);
 
-            while (str.Length != length)
+            while (received < expected)
             {
-                client.Receive(buffer, SocketFlags.None);
-                str += Encoding.ASCII.GetString(buffer);
+                int read = client.Receive(buffer, received, length - received, SocketFlags.None);
+                if (read == 0)
+                    throw new SocketException((int)SocketError.ConnectionReset);
+                received += read;
             }
-            return str;
+            return Encoding.ASCII.GetString(buffer, 0, received);
         }
 
         private static string ReceiveWithPrefix(Socket mySocket)
         {
             Byte[] buffer = new Byte[1024];
-            mySocket.Receive(buffer, SocketFlags.None);
-            string reply = Encoding.ASCII.GetString(buffer);
+            string reply = "";
 
             while (reply.IndexOf(AppGlobals.prefix) < 0)
             {
-                mySocket.Receive(buffer, SocketFlags.None);
-                reply += Encoding.ASCII.GetString(buffer);
+                int read = mySocket.Receive(buffer, SocketFlags.None);
+                if (read == 0)
+                    throw new SocketException((int)SocketError.ConnectionReset);
+                reply += Encoding.ASCII.GetString(buffer, 0, read);
             }
             reply = reply.Substring(0, reply.IndexOf(AppGlobals.prefix));
 

@@ -469,83 +469,89 @@ namespace Private.Cloud.UI.Client
         private void SaveFolderPermissions()
         {
             //Loop each node and assign the right permissions
+            // Nothing fills xmlDoc here (each row is shared through dlgSharingSettings), and a
+            // structure that was not loaded is not written over folderStructure.
+            if (xmlDoc.DocumentElement != null)
+            {
+                try
+                {
+                    GetFolderPermissions(xmlDoc.ChildNodes[0], grdFolder.Nodes);
+                }
+                catch (Exception ex)
+                {
+                    DialogResult = DialogResult.None;
+                    MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                    return;
+                }
 
-            GetFolderPermissions(xmlDoc.ChildNodes[0], grdFolder.Nodes);
-
-            // The updated XML is written into folderStructure, where callers read it back through
-            // FolderStructure after the dialog closes.
-            folderStructure = xmlDoc.OuterXml;
+                // The updated XML is written into folderStructure, where callers read it back through
+                // FolderStructure after the dialog closes.
+                folderStructure = xmlDoc.OuterXml;
+            }
 
             this.Close();
         }
 
         private void GetFolderPermissions(XmlNode folderItem, TreeGridNodeCollection DirEntries)
         {
-            try
+            string tmppermissions = "";
+
+            if (DirEntries.Count == 0)
             {
-                string tmppermissions = "";
-
-                if (DirEntries.Count == 0)
+                tmppermissions = GetPermissionValue(DirEntries[0].Cells[1].Value.ToString())
+                       + "|" + GetPermissionValue(DirEntries[0].Cells[2].Value.ToString())
+                       + "|" + GetPermissionValue(DirEntries[0].Cells[3].Value.ToString());
+                if (folderItem.Name == "DirectoryEntry")
                 {
-                    tmppermissions = GetPermissionValue(DirEntries[0].Cells[1].Value.ToString())
-                           + "|" + GetPermissionValue(DirEntries[0].Cells[2].Value.ToString())
-                           + "|" + GetPermissionValue(DirEntries[0].Cells[3].Value.ToString());
-                    if (folderItem.Name == "DirectoryEntry")
-                    {
-                        folderItem["permissions"].InnerText = tmppermissions;
+                    folderItem["permissions"].InnerText = tmppermissions;
 
-                        if (folderItem.Attributes["SharedUsers"] != null)
-                            folderItem.Attributes["SharedUsers"].Value = "";
-                        else
-                        {
-                            XmlAttribute attr = xmlDoc.CreateAttribute("SharedUsers");
-                            attr.Value = "";
-                            folderItem.Attributes.Append(attr);
-                        }
-                    }
-                }
-
-                // Grid rows are matched to XML entries by position, so the grid must list the
-                // children in the same order as the DirectoryEntry nodes.
-                XmlNodeList orderList = folderItem.SelectNodes("DirectoryEntry");
-
-                for (int i = 0; i < orderList.Count; i++)
-                {
-                    tmppermissions = GetPermissionValue(DirEntries[i].Cells[1].Value.ToString())
-                            + "|" + GetPermissionValue(DirEntries[i].Cells[2].Value.ToString())
-                            + "|" + GetPermissionValue(DirEntries[i].Cells[3].Value.ToString());
-
-                    if (orderList[i].Attributes["SharedUsers"] != null)
-                    {
-                        orderList[i].Attributes["SharedUsers"].Value = DirEntries[i].Cells[4].Value.ToString();
-                        orderList[i].Attributes["SharedUsersIDs"].Value = DirEntries[i].Cells[6].Value.ToString();
-                    }
+                    if (folderItem.Attributes["SharedUsers"] != null)
+                        folderItem.Attributes["SharedUsers"].Value = "";
                     else
                     {
-                        if (DirEntries[i].Cells[4].Value.ToString().ToLower() != "not shared")
-                        {
-                            XmlAttribute attr = xmlDoc.CreateAttribute("SharedUsers");
-                            attr.Value = DirEntries[i].Cells[4].Value.ToString();
-                            orderList[i].Attributes.Append(attr);
-
-                            XmlAttribute attrUserIDs = xmlDoc.CreateAttribute("SharedUsersIDs");
-                            attrUserIDs.Value = DirEntries[i].Cells[6].Value.ToString();
-                            orderList[i].Attributes.Append(attrUserIDs);
-                        }
-                    }
-
-                    if (orderList[i]["permissions"] != null)
-                        orderList[i]["permissions"].InnerText = tmppermissions;
-
-                    if (DirEntries[i].Nodes.Count > 0)
-                    {
-                        GetFolderPermissions(orderList[i], DirEntries[i].Nodes);
+                        XmlAttribute attr = xmlDoc.CreateAttribute("SharedUsers");
+                        attr.Value = "";
+                        folderItem.Attributes.Append(attr);
                     }
                 }
             }
-            catch (Exception)
-            {
 
+            // Grid rows are matched to XML entries by position, so the grid must list the
+            // children in the same order as the DirectoryEntry nodes.
+            XmlNodeList orderList = folderItem.SelectNodes("DirectoryEntry");
+
+            for (int i = 0; i < orderList.Count; i++)
+            {
+                tmppermissions = GetPermissionValue(DirEntries[i].Cells[1].Value.ToString())
+                        + "|" + GetPermissionValue(DirEntries[i].Cells[2].Value.ToString())
+                        + "|" + GetPermissionValue(DirEntries[i].Cells[3].Value.ToString());
+
+                if (orderList[i].Attributes["SharedUsers"] != null)
+                {
+                    orderList[i].Attributes["SharedUsers"].Value = DirEntries[i].Cells[4].Value.ToString();
+                    orderList[i].Attributes["SharedUsersIDs"].Value = DirEntries[i].Cells[6].Value.ToString();
+                }
+                else
+                {
+                    if (DirEntries[i].Cells[4].Value.ToString().ToLower() != "not shared")
+                    {
+                        XmlAttribute attr = xmlDoc.CreateAttribute("SharedUsers");
+                        attr.Value = DirEntries[i].Cells[4].Value.ToString();
+                        orderList[i].Attributes.Append(attr);
+
+                        XmlAttribute attrUserIDs = xmlDoc.CreateAttribute("SharedUsersIDs");
+                        attrUserIDs.Value = DirEntries[i].Cells[6].Value.ToString();
+                        orderList[i].Attributes.Append(attrUserIDs);
+                    }
+                }
+
+                if (orderList[i]["permissions"] != null)
+                    orderList[i]["permissions"].InnerText = tmppermissions;
+
+                if (DirEntries[i].Nodes.Count > 0)
+                {
+                    GetFolderPermissions(orderList[i], DirEntries[i].Nodes);
+                }
             }
         }
 

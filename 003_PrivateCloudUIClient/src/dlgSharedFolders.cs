@@ -59,7 +59,9 @@ namespace Private.Cloud.UI.Client
             }
             catch (Exception ex)
             {
-
+                // a structure that can't be read is not saved over
+                btnSave.Enabled = false;
+                MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Stop);
             }
         }
 
@@ -86,7 +88,7 @@ namespace Private.Cloud.UI.Client
                     sharedUsers = oEntry.Attributes["SharedUsers"].Value;
                     // SharedUsersIDs is read whenever SharedUsers exists, so an entry that carries
                     // only SharedUsers throws here and the catch in SetFolderStructure stops the
-                    // load.
+                    // load and reports it.
                     sharedUserIds = oEntry.Attributes["SharedUsersIDs"].Value;
                     // The shared state is passed down to every child visited from this node.
                     isParentShared = true;
@@ -205,7 +207,18 @@ namespace Private.Cloud.UI.Client
         {
             // The grid is written back into the same document that was loaded, so attributes the
             // grid never showed stay as they were.
-            GetFolderPermissions(xmlDoc.ChildNodes[0], grdFolder.Nodes);
+            try
+            {
+                if (grdFolder.Nodes.Count > 0)
+                    GetFolderPermissions(xmlDoc.ChildNodes[0], grdFolder.Nodes);
+            }
+            catch (Exception ex)
+            {
+                // nothing is kept and the dialog stays open
+                DialogResult = DialogResult.None;
+                MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                return;
+            }
 
             // Callers read FolderStructure after the dialog closes to get the edited XML. When
             // Cancel is used the field keeps its original value.
@@ -216,80 +229,73 @@ namespace Private.Cloud.UI.Client
 
         private void GetFolderPermissions(XmlNode folderItem, TreeGridNodeCollection DirEntries)
         {
-            try
+            string perm = "";
+
+            if (DirEntries.Count == 0)
             {
-                string perm = "";
+                // This block is reached only when DirEntries is empty, so DirEntries[0] throws
+                // at once; SaveFolderPermissions calls this only for a grid with rows.
+                perm = GetPermissionValue(DirEntries[0].Cells[1].Value.ToString()) + "|" +
+                        GetPermissionValue(DirEntries[0].Cells[2].Value.ToString()) + "|" +
+                        GetPermissionValue(DirEntries[0].Cells[3].Value.ToString());
 
-                if (DirEntries.Count == 0)
+                if (folderItem.Name == "DirectoryEntry")
                 {
-                    // This block is reached only when DirEntries is empty, so DirEntries[0] throws
-                    // at once and the catch below swallows it, ending the walk for this branch.
-                    perm = GetPermissionValue(DirEntries[0].Cells[1].Value.ToString()) + "|" +
-                            GetPermissionValue(DirEntries[0].Cells[2].Value.ToString()) + "|" +
-                            GetPermissionValue(DirEntries[0].Cells[3].Value.ToString());
+                    folderItem["permissions"].InnerText = perm;
 
-                    if (folderItem.Name == "DirectoryEntry")
-                    {
-                        folderItem["permissions"].InnerText = perm;
-
-                        if (folderItem.Attributes["SharedUsers"] != null)
-                            folderItem.Attributes["SharedUsers"].Value = "";
-                        else
-                        {
-                            XmlAttribute OwnerAttr = xmlDoc.CreateAttribute("SharedUsers");
-                            OwnerAttr.Value = "";
-                            folderItem.Attributes.Append(OwnerAttr);
-                        }
-                    }
-                }
-
-
-                XmlNodeList tageList = folderItem.SelectNodes("DirectoryEntry");
-
-                //Find All the childes of the Node
-                for (int childIndex = 0; childIndex < tageList.Count; childIndex++)
-                {
-                    // Child rows are matched to DirectoryEntry elements by position alone, so the
-                    // grid must hold exactly the same entries in the same order as the XML.
-                    // loopNodes2 skips "shared" folders, which shifts this index against tageList
-                    // whenever one is present.
-                    perm = GetPermissionValue(DirEntries[childIndex].Cells[1].Value.ToString()) + "|" +
-                           GetPermissionValue(DirEntries[childIndex].Cells[2].Value.ToString()) + "|" +
-                           GetPermissionValue(DirEntries[childIndex].Cells[3].Value.ToString());
-
-                    if (tageList[childIndex].Attributes["SharedUsers"] != null)
-                    {
-                        tageList[childIndex].Attributes["SharedUsers"].Value = DirEntries[childIndex].Cells[4].Value.ToString();
-                        tageList[childIndex].Attributes["SharedUsersIDs"].Value = DirEntries[childIndex].Cells[6].Value.ToString();
-                    }
+                    if (folderItem.Attributes["SharedUsers"] != null)
+                        folderItem.Attributes["SharedUsers"].Value = "";
                     else
                     {
-                        // A new SharedUsers attribute is added only when sharing was actually
-                        // chosen, so entries that were never shared stay without it.
-                        if (DirEntries[childIndex].Cells[4].Value.ToString().ToLower() != "not shared")
-                        {
-                            XmlAttribute OwnerAttr = xmlDoc.CreateAttribute("SharedUsers");
-                            OwnerAttr.Value = DirEntries[childIndex].Cells[4].Value.ToString();
-                            tageList[childIndex].Attributes.Append(OwnerAttr);
-
-                            OwnerAttr = xmlDoc.CreateAttribute("SharedUsersIDs");
-                            OwnerAttr.Value = DirEntries[childIndex].Cells[6].Value.ToString();
-                            tageList[childIndex].Attributes.Append(OwnerAttr);
-                        }
-                    }
-
-                    // Entries with no permissions element are skipped rather than given one.
-                    if (tageList[childIndex]["permissions"] != null)                    
-                        tageList[childIndex]["permissions"].InnerText = perm;
-
-                    if (DirEntries[childIndex].Nodes.Count > 0)
-                    {
-                        GetFolderPermissions(tageList[childIndex], DirEntries[childIndex].Nodes);
+                        XmlAttribute OwnerAttr = xmlDoc.CreateAttribute("SharedUsers");
+                        OwnerAttr.Value = "";
+                        folderItem.Attributes.Append(OwnerAttr);
                     }
                 }
             }
-            catch (Exception ex)
+
+
+            // The entries that loopNodes2 leaves out of the grid are left out here too.
+            XmlNodeList tageList = folderItem.SelectNodes("DirectoryEntry[translate(label, 'SHARED', 'shared') != 'shared' and not(contains(translate(filepath, 'SHARED', 'shared'), '\\shared\\'))]");
+
+            //Find All the childes of the Node
+            for (int childIndex = 0; childIndex < tageList.Count; childIndex++)
             {
+                // Child rows are matched to DirectoryEntry elements by position alone, so the
+                // grid must hold exactly the same entries in the same order as the XML.
+                perm = GetPermissionValue(DirEntries[childIndex].Cells[1].Value.ToString()) + "|" +
+                       GetPermissionValue(DirEntries[childIndex].Cells[2].Value.ToString()) + "|" +
+                       GetPermissionValue(DirEntries[childIndex].Cells[3].Value.ToString());
+
+                if (tageList[childIndex].Attributes["SharedUsers"] != null)
+                {
+                    tageList[childIndex].Attributes["SharedUsers"].Value = DirEntries[childIndex].Cells[4].Value.ToString();
+                    tageList[childIndex].Attributes["SharedUsersIDs"].Value = DirEntries[childIndex].Cells[6].Value.ToString();
+                }
+                else
+                {
+                    // A new SharedUsers attribute is added only when sharing was actually
+                    // chosen, so entries that were never shared stay without it.
+                    if (DirEntries[childIndex].Cells[4].Value.ToString().ToLower() != "not shared")
+                    {
+                        XmlAttribute OwnerAttr = xmlDoc.CreateAttribute("SharedUsers");
+                        OwnerAttr.Value = DirEntries[childIndex].Cells[4].Value.ToString();
+                        tageList[childIndex].Attributes.Append(OwnerAttr);
+
+                        OwnerAttr = xmlDoc.CreateAttribute("SharedUsersIDs");
+                        OwnerAttr.Value = DirEntries[childIndex].Cells[6].Value.ToString();
+                        tageList[childIndex].Attributes.Append(OwnerAttr);
+                    }
+                }
+
+                // Entries with no permissions element are skipped rather than given one.
+                if (tageList[childIndex]["permissions"] != null)                    
+                    tageList[childIndex]["permissions"].InnerText = perm;
+
+                if (DirEntries[childIndex].Nodes.Count > 0)
+                {
+                    GetFolderPermissions(tageList[childIndex], DirEntries[childIndex].Nodes);
+                }
             }
         }
 

@@ -25,8 +25,6 @@ namespace Private.Cloud.UI.Client
 
         bool isSyncInProgress = false;
         string fileName="server.txt";
-        string newFileName = "";
-        string oldFileName = "";
         string fileType = "";
 
         TaskbarNotifier TBarNotofication;
@@ -233,12 +231,12 @@ namespace Private.Cloud.UI.Client
                     UpdateUIControl uiControl = new UpdateUIControl(UpdateParentStatus);
                     this.Invoke(uiControl, new object[] { AppGlobals.msgUserLogout, false, false });
                 }
-                tmrFileChanges.Enabled = false;
-                fileWatcher.EnableRaisingEvents = false;
             }
             catch (Exception)
             {
             }
+            tmrFileChanges.Enabled = false;
+            fileWatcher.EnableRaisingEvents = false;
         }
 
         /// <summary>
@@ -355,9 +353,7 @@ namespace Private.Cloud.UI.Client
             myFolderShortcut.WindowStyle = 1;
             myFolderShortcut.Description = "BelreRen Client Folder";
             myFolderShortcut.WorkingDirectory = path;
-            // Resolved against the current working directory, not the install folder. It only
-            // points at the exe when the process starts in its own directory.
-            myFolderShortcut.IconLocation = System.IO.Path.GetFullPath("BelreRen.Client.exe");
+            myFolderShortcut.IconLocation = Application.ExecutablePath;
             myFolderShortcut.Save();
         }
         /// <summary>
@@ -395,8 +391,8 @@ namespace Private.Cloud.UI.Client
                         MessageBox.Show("Auto Sync time is required!", "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         return;
                     }
-                    // int.Parse throws on non-numeric input. The catch below hides the error, so
-                    // nothing is saved and no message appears.
+                    // int.Parse throws on non-numeric input. The catch below shows the error and
+                    // nothing is saved.
                     ClientHandler.ClientInfo.AutoSynchTime = int.Parse(txtAutoSynchTime.Text);
                 }
                 // This runs after ClientInfo was updated, so it only fixes the display for the
@@ -418,8 +414,9 @@ namespace Private.Cloud.UI.Client
                     }));
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Stop);
             }
            
         }
@@ -445,35 +442,44 @@ namespace Private.Cloud.UI.Client
         /// </summary>
         private void CheckFolderChangesAndDoUpload()
         {
-            bool fldrChanges = ClientHandler.CheckFolderChanges(MessageType.UploadFile);
-            if (fldrChanges)
+            try
             {
-                Notification notification = new Notification(ShowTaskBarNotification);
-                this.Invoke(notification, new object[] { NotificationType.UploadingFiles, ClientHandler.SyncChangesSummary });
-                ClientHandler.StartCommunication(MessageType.UploadFile, ClientHandler.ClientInfo, "");
-                if (!SuccessFromServer())
+                bool fldrChanges = ClientHandler.CheckFolderChanges(MessageType.UploadFile);
+                if (fldrChanges)
                 {
-                    UpdateUIControl uiControl = new UpdateUIControl(UpdateParentStatus);
-                    this.Invoke(uiControl, new object[] { AppGlobals.msgServerNotAvailable, false, false });
+                    Notification notification = new Notification(ShowTaskBarNotification);
+                    this.Invoke(notification, new object[] { NotificationType.UploadingFiles, ClientHandler.SyncChangesSummary });
+                    ClientHandler.StartCommunication(MessageType.UploadFile, ClientHandler.ClientInfo, "");
+                    if (!SuccessFromServer())
+                    {
+                        UpdateUIControl uiControl = new UpdateUIControl(UpdateParentStatus);
+                        this.Invoke(uiControl, new object[] { AppGlobals.msgServerNotAvailable, false, false });
+                        ShowHideProgressBar showHidePBar = ShowHidePBar;
+                        this.Invoke(showHidePBar, new object[] { false });
+                    }
+                    else
+                    {
+                        Notification notification1 = new Notification(ShowTaskBarNotification);
+                        this.Invoke(notification1, new object[] { NotificationType.FilesUploaded, "Folder synchronized!" });
+                        UpdateUIControl uiControl = new UpdateUIControl(UpdateParentStatus);
+                        this.Invoke(uiControl, new object[] { "Folder synchronized!", false, false });
+                        ShowHideProgressBar showHidePBar = ShowHidePBar;
+                        this.Invoke(showHidePBar, new object[] { false });
+                    }
                 }
                 else
                 {
-                    Notification notification1 = new Notification(ShowTaskBarNotification);
-                    this.Invoke(notification1, new object[] { NotificationType.FilesUploaded, "Folder synchronized!" });
                     UpdateUIControl uiControl = new UpdateUIControl(UpdateParentStatus);
-                    this.Invoke(uiControl, new object[] { "Folder synchronized!", false, false });
+                    this.Invoke(uiControl, new object[] { "No changes found!", false, false });
                     ShowHideProgressBar showHidePBar = ShowHidePBar;
                     this.Invoke(showHidePBar, new object[] { false });
                 }
             }
-            else
+            catch (Exception ex)
             {
-                UpdateUIControl uiControl = new UpdateUIControl(UpdateParentStatus);
-                this.Invoke(uiControl, new object[] { "No changes found!", false, false });
-                ShowHideProgressBar showHidePBar = ShowHidePBar;
-                this.Invoke(showHidePBar, new object[] { false });
+                ClientHandler.ErrorText += AppGlobals.GetLogText(ex, "Server", "");
+                this.Invoke(new ShowHideProgressBar(ShowHidePBar), new object[] { false });
             }
-            // Only cleared on the normal path. An exception above leaves it set.
             isSyncInProgress = false;
         }
         private void SynchronizeAll()
@@ -504,10 +510,10 @@ namespace Private.Cloud.UI.Client
             }
             else
             {
-                // On no changes the progress group is left visible, because ShowHidePBar(false) is
-                // not called on this path.
                 UpdateUIControl uiControl = new UpdateUIControl(UpdateParentStatus);
                 this.Invoke(uiControl, new object[] { "No changes found!", false, false });
+                ShowHideProgressBar showHidePBar = ShowHidePBar;
+                this.Invoke(showHidePBar, new object[] { false });
             }
         }
 
@@ -522,9 +528,14 @@ namespace Private.Cloud.UI.Client
             {
                 btnSyncFolder.Enabled = false;
                 // The textbox holds minutes, and Timer.Interval takes milliseconds: 5 gives 5 *
-                // 60000 = 300000. int.Parse throws on empty or non-numeric text, and a value of 0
-                // or below makes Interval throw.
-                tmrFileChanges.Interval = int.Parse(txtAutoSynchTime.Text) * 60000;
+                // 60000 = 300000. Empty, non-numeric or non-positive text falls back to 5.
+                int minutes;
+                if (!int.TryParse(txtAutoSynchTime.Text, out minutes) || minutes <= 0)
+                {
+                    minutes = 5;
+                    txtAutoSynchTime.Text = "5";
+                }
+                tmrFileChanges.Interval = minutes * 60000;
                 tmrFileChanges.Enabled = true;
                 txtAutoSynchTime.Enabled = true;
                 btnSave.Enabled = true;
@@ -662,14 +673,15 @@ namespace Private.Cloud.UI.Client
 
         private void mnuViewFolder_Click(object sender, EventArgs e)
         {
-            // The tray item labelled Open Folder runs the folder picker, not Explorer.
-            btnMoveFolder_Click(sender, e);
+            btnViewFolder_Click(sender, e);
         }
 
         private void frmPrivateCloudClientUI_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Closing is always cancelled and turned into minimize-to-tray. Only Signout leaves
-            // this form, and it hides the form rather than closing it.
+            // A close by the user is turned into minimize-to-tray; logoff, shutdown and an
+            // application exit close the form.
+            if (e.CloseReason != CloseReason.UserClosing)
+                return;
             e.Cancel = true;
             btnCancel_Click(sender, e);
         }
@@ -754,8 +766,7 @@ namespace Private.Cloud.UI.Client
 
         /// <summary>
         /// Runs on a worker thread, so every UI update goes through Invoke. If any step throws, the
-        /// catch skips the reset below, so isSyncInProgress stays true and later sync clicks are
-        /// ignored until restart.
+        /// catch logs the error, hides the progress bar and clears isSyncInProgress.
         /// </summary>
         private void SyncFolder()
         {
@@ -782,8 +793,11 @@ namespace Private.Cloud.UI.Client
                 this.Invoke(showHidePBar, new object[] { false });
                 isSyncInProgress = false;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ClientHandler.ErrorText += AppGlobals.GetLogText(ex, "Server", "");
+                isSyncInProgress = false;
+                this.Invoke(new ShowHideProgressBar(ShowHidePBar), new object[] { false });
             }
         }
 
@@ -842,18 +856,15 @@ namespace Private.Cloud.UI.Client
            {
                fileType = "file";
            }
-           // These fields are shared with the RenameFile thread. Two renames close together can
-           // overwrite them before the first thread reads them, so one rename can be sent twice
-           // and the other not at all.
-           oldFileName = e.OldFullPath;
-           newFileName = e.FullPath;
+           // Each rename's names go to its own thread, so two renames close together are both sent.
+           string type = fileType, oldName = e.OldFullPath, newName = e.FullPath;
            Thread syncThread;
            // The rename is reported on a worker thread because StartCommunication blocks, and the
            // watcher raises events on the UI thread through SynchronizingObject.
-           syncThread = new Thread(new ThreadStart(this.RenameFile));
+           syncThread = new Thread(() => this.RenameFile(type, oldName, newName));
            syncThread.Start();
         }
-        private void RenameFile()
+        private void RenameFile(string fileType, string oldFileName, string newFileName)
         {
             try
             {
@@ -877,11 +888,10 @@ namespace Private.Cloud.UI.Client
                     UpdateUIControl uiControl = new UpdateUIControl(UpdateParentStatus);
                     this.Invoke(uiControl, new object[] { fileType+ " has been renamed !", false, false });
                 }
+                // A running sync keeps its progress bar and its flag.
                 ShowHideProgressBar showHidePBar = ShowHidePBar;
-                this.Invoke(showHidePBar, new object[] { false });
-                // This flag is cleared even though RenameFile never set it. A rename that finishes
-                // during a manual sync lets a second sync start.
-                isSyncInProgress = false;
+                if (!isSyncInProgress)
+                    this.Invoke(showHidePBar, new object[] { false });
             }
             catch (Exception)
             {

@@ -97,6 +97,24 @@ namespace PrivateCloud.Tests
         }
 
         [Fact]
+        public void AutoSyncWithoutAUsableTimeSyncsEveryFiveMinutes()
+        {
+            frmPrivateCloudClientUI form = new frmPrivateCloudClientUI();
+            TextBox time = (TextBox)typeof(frmPrivateCloudClientUI).GetField("txtAutoSynchTime", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+            CheckBox autoSync = (CheckBox)typeof(frmPrivateCloudClientUI).GetField("chkAutoSync", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+            Timer timer = (Timer)typeof(frmPrivateCloudClientUI).GetField("tmrFileChanges", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+            foreach (string minutes in new[] { "", "0" })
+            {
+                autoSync.Checked = false;
+                time.Text = minutes;
+                autoSync.Checked = true;
+                Assert.Equal(5 * 60000, timer.Interval);
+                Assert.Equal("5", time.Text);
+                timer.Enabled = false;
+            }
+        }
+
+        [Fact]
         public void SettingsPasswordAndSignOutReachTheServer()
         {
             string id = TestServer.CreateUser("bob", "bobpw");

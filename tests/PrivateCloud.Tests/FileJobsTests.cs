@@ -193,6 +193,22 @@ namespace PrivateCloud.Tests
         }
 
         [Fact]
+        public void SharedFolderSettingsWriteEachRowToItsOwnEntryPastTheSharedFolder()
+        {
+            dlgSharedFolders dialog = new dlgSharedFolders();
+            dialog.FolderStructure = "<Directory><DirectoryEntry EntryId=\"1\" Depth=\"0\"><type>folder</type><label>Shared</label><filepath>c\\Shared</filepath><permissions>1|0|0</permissions></DirectoryEntry>"
+                + "<DirectoryEntry EntryId=\"2\" Depth=\"0\"><type>folder</type><label>docs</label><filepath>c\\docs</filepath><permissions>1|1|1</permissions></DirectoryEntry></Directory>";
+            typeof(dlgSharedFolders).GetMethod("dlgPermissions_Load", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, EventArgs.Empty });
+            AdvancedDataGridView.TreeGridView grid = (AdvancedDataGridView.TreeGridView)typeof(dlgSharedFolders).GetField("grdFolder", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+            Assert.Equal("docs", grid.Nodes[0].Cells[0].Value);
+
+            grid.Nodes[0].Cells[1].Value = false; // docs loses read
+            typeof(dlgSharedFolders).GetMethod("SaveFolderPermissions", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, null);
+            Assert.Contains("<label>Shared</label><filepath>c\\Shared</filepath><permissions>1|0|0</permissions>", dialog.FolderStructure);
+            Assert.Contains("<label>docs</label><filepath>c\\docs</filepath><permissions>0|1|1</permissions>", dialog.FolderStructure);
+        }
+
+        [Fact]
         public void SharedUsersSavedWithTheSettingsGetTheFolderUnderTheirSharedFolder()
         {
             TestServer.CreateUser("alice", "pw");
