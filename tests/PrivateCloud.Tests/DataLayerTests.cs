@@ -59,7 +59,11 @@ namespace PrivateCloud.Tests
             int sharingId = bll.CreateSharingRecord(id, "folder", "/home/bob/docs", "/srv/bob/docs", "1", "0", "1", "7,8");
             Assert.Equal(sharingId, bll.CreateSharingRecord(id, "folder", "/home/bob/docs", "/srv/bob/docs", "1", "1", "1", "7"));
 
-            Assert.Equal("/home/bob/docs*1*1*1*7", bll.GetSharingSettingByUserId(id).Rows[0]["SHARING_DETAILS"].ToString());
+            bll.CreateSharingRecord(id, "file", "/home/bob/a.txt", "/srv/bob/a.txt", "1", "0", "0", "7,9");
+            DataTable sharings = bll.GetSharingSettingByUserId(id);
+            Assert.Equal("/home/bob/docs*1*1*1*7", sharings.Rows[0]["SHARING_DETAILS"].ToString());
+            Assert.Equal("/home/bob/a.txt*1*0*0*7,9", sharings.Rows[1]["SHARING_DETAILS"].ToString());
+            bll.RemoveSharing(id, "/home/bob/a.txt");
             Assert.Equal("7", bll.GetSharingSettingForUserId(id).Rows[0]["SHARED_USER_LIST"].ToString());
             Assert.Single(bll.GetSharingSettingForSharedUser("7").Rows);
 

@@ -224,6 +224,14 @@ namespace PrivateCloud.Tests
             Assert.Equal(ClientState.ActionSuccess, ClientHandler.State);
             Assert.Equal("p", File.ReadAllText(Path.Combine(TestServer.MasterFolder, "bob", "Shared", "alice", "docs", "plan.txt")));
             Assert.Contains("SharedByUserName=\"alice\"", TestServer.User("bob")["LASTUSERFOLDERSTRUCTURE"].ToString());
+
+            // bob's own upload keeps the server's Shared entry with its sharing details
+            UserInfo bob = SignInWithFolder("bob", "pw", Local("bobclient"));
+            File.WriteAllText(Path.Combine(bob.FolderPath, "mine.txt"), "m");
+            Assert.True(ClientHandler.CheckFolderChanges(MessageType.UploadFile));
+            ClientHandler.StartCommunication(MessageType.UploadFile, bob, "");
+            Assert.Equal("m", File.ReadAllText(Path.Combine(TestServer.MasterFolder, "bob", "mine.txt")));
+            Assert.Contains("SharedByUserName=\"alice\"", TestServer.User("bob")["LASTUSERFOLDERSTRUCTURE"].ToString());
         }
     }
 }

@@ -181,17 +181,18 @@ namespace Private.Cloud.BLL
                 {
                     foreach (DataRow dr in dtbl.Rows)
                     {
+                        tempSharedUsers = "";
                         query = "SELECT SHAREDWITHUSER FROM SHAREDUSERS WHERE SHARINGID = " + dr["SHARINGID"].ToString();
                         DataTable dtblshareduser = dataAccessObj.GetDataTable(query);
-                        if (dtblshareduser.Rows.Count > 0)
+                        foreach (DataRow dr1 in dtblshareduser.Rows)
                         {
-                            tempSharedUsers += "," + dtblshareduser.Rows[0][0].ToString();
+                            tempSharedUsers += "," + dr1[0].ToString();
                         }
-                    }
-                    if (tempSharedUsers.Length > 0)
-                    {
-                        tempSharedUsers = tempSharedUsers.Substring(1);
-                        dtbl.Rows[0]["SHARING_DETAILS"] = dtbl.Rows[0]["SHARING_DETAILS"].ToString() + tempSharedUsers;
+                        if (tempSharedUsers.Length > 0)
+                        {
+                            tempSharedUsers = tempSharedUsers.Substring(1);
+                            dr["SHARING_DETAILS"] = dr["SHARING_DETAILS"].ToString() + tempSharedUsers;
+                        }
                     }
                 }
                 return dtbl;
@@ -374,6 +375,8 @@ namespace Private.Cloud.BLL
                 dataAccessObj.ExecuteNonQuery(insertSQL);
                 foreach (string sharedUser in allUsers)
                 {
+                    if (sharedUser == "")
+                        continue;
                     insertSQL = "INSERT INTO SHAREDUSERS VALUES ('" + EscapeSql(sharedUser) + "'," + sharingID + ");";
                     dataAccessObj.ExecuteNonQuery(insertSQL);
                 }

@@ -58,7 +58,6 @@ namespace Private.Cloud.BLL
         {
             Con.Dispose();
             Con = null;
-            constring = null;
         }
 
         /// <summary>

@@ -35,7 +35,7 @@ namespace Private.Cloud.BLL
         /// 
         public DataAccessSqlCe(string user, string pwd, string dbName, string server)
         {
-            constring = "Data Source=" + server + ";Persist Security Info=True;User ID=" + user + ";Password=" + pwd;
+            constring = "Data Source=" + server + ";Persist Security Info=True;Password=" + pwd; // SQL CE has no user name
         }
         #region IDisposable Members
 

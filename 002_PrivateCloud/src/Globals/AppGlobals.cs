@@ -247,6 +247,9 @@ namespace Private.Cloud.Globals
 
                 XmlNode serverSharedNode = serverXml.SelectSingleNode("//DirectoryEntry[label='Shared']");
 
+                // The server's Shared entry carries the sharing details, so it is kept over the user's.
+                if (serverSharedNode != null)
+                    sharedNode = serverSharedNode;
                 if (sharedNode != null)
                 {
                     XmlNode tmpNode = serverXmlTmp.ImportNode(sharedNode, true);
