@@ -184,7 +184,7 @@ namespace Private.Cloud.UI
             }
             catch (Exception e)
             {
-
+                ((StateObject)ar.AsyncState).workSocket.Close();
             }
         }
         private static void ReceiveData(Socket handler, StateObject state)

@@ -760,21 +760,18 @@ namespace Private.Cloud.UI
         }
         private static void DeleteEntryFromUserFolder(string username, string entryStructure, string removeSharedNames)
         {
-            string oldpath = "";
             XmlDocument xmldoc = new XmlDocument();
             xmldoc.LoadXml(entryStructure);
             XmlNode selectedXMLNode = xmldoc.ChildNodes[0];
             BLLUser userBLL = new BLLUser();
-            DataTable udtAdmin = userBLL.GetAdminDetail();
-            string adminFolderPath = udtAdmin.Rows[0]["FOLDERPATH"].ToString();
-            DataTable udtUser = userBLL.GetUserDetail(username);
-            string userlastuserfolderpath = udtUser.Rows[0]["LASTUSERFOLDERPATH"].ToString();
             string[] sharedNames = removeSharedNames.Split(',');
-            oldpath = selectedXMLNode["filepath"].InnerText;
-            oldpath = oldpath.Replace(userlastuserfolderpath, "");
             foreach (string username1 in sharedNames)
             {
-                string deletepath = adminFolderPath + "\\Shared\\" + username1 + "\\" + oldpath;
+                // where SyncShareFilesWithUsers puts the shared copy
+                string sharedUserFolder = userBLL.GetUserServerFolderPath(username1);
+                if (sharedUserFolder == "")
+                    continue;
+                string deletepath = sharedUserFolder + "\\Shared\\" + username + "\\" + selectedXMLNode["label"].InnerText;
                 if (selectedXMLNode["type"].InnerText == "folder")
                 {
                     if (Directory.Exists(deletepath))
@@ -782,7 +779,6 @@ namespace Private.Cloud.UI
                 }
                 else
                 {
-                    deletepath = deletepath + selectedXMLNode["label"].InnerText;
                     if (File.Exists(deletepath))
                         File.Delete(deletepath);
                 }
@@ -971,88 +967,109 @@ namespace Private.Cloud.UI
                 string folderName;
                 foreach (string username in usernames)
                 {
-                    if (username != "")
+                    try
                     {
-                        DataTable user = userBLL.GetUserDetail(username);
-                        user.DefaultView.Sort = "UPDATEDON DESC";
-                        user = user.DefaultView.ToTable();
-                        string sharedUserFolder = adminFolderPath + username + "\\Shared";
-                        lastuserpath = user.Rows[0]["LASTUSERFOLDERPATH"].ToString();
-                        if (!Directory.Exists(sharedUserFolder))
+                        if (username != "")
                         {
-                            Directory.CreateDirectory(sharedUserFolder);
-                        }
-                        XmlDocument xmlFolderDoc = new XmlDocument();
-                        xmlFolderDoc.LoadXml(sharedFolderStructure);
-                        if (!Directory.Exists(sharedUserFolder + "\\" + userNm))
-                            Directory.CreateDirectory(sharedUserFolder + "\\" + userNm);
-                        string sharedItemPath = xmlFolderDoc.ChildNodes[0]["filepath"].InnerText.Replace(lastuserfolderpath, adminFolderPath + userNm);
-                        if (xmlFolderDoc.ChildNodes[0]["type"].InnerText == "folder")
-                        {
-                            folderName = sharedUserFolder + "\\" + userNm + "\\" + xmlFolderDoc.ChildNodes[0]["label"].InnerText;
-                            if (!Directory.Exists(folderName))
-                                CopyDirectory(sharedItemPath, folderName);
-                        }
-                        else
-                        {
-                            folderName = sharedUserFolder + "\\" + userNm + "\\" + xmlFolderDoc.ChildNodes[0]["label"].InnerText;
-                            if (!File.Exists(folderName))
-                                File.Copy(sharedItemPath + "\\" + xmlFolderDoc.ChildNodes[0]["label"].InnerText, folderName, true);
-                        }
-                        lastfolderStructure = user.Rows[0]["LASTUSERFOLDERSTRUCTURE"].ToString();
-                        if (lastfolderStructure == "")
-                            lastfolderStructure = "<Directory></Directory>";
-                        XmlDocument xmlUserFolderDoc = new XmlDocument();
-                        xmlUserFolderDoc.LoadXml(lastfolderStructure);
-                        XmlNodeList xmlNodes = xmlUserFolderDoc.ChildNodes[0].SelectNodes("DirectoryEntry");
-                        string folderEntryXmlHeader = "";
-                        string folderEntryXml = "";
-                        string fileEntryXml = "";
-                        string permission = "1|0|0";
-                        string newfilepath = lastuserpath + sharedUserFolder.Replace(adminFolderPath + username, "");
-                        bool updateStructure = true;
-                        XmlNode oldSharedEntryNode = xmlUserFolderDoc.ChildNodes[0].SelectSingleNode("//DirectoryEntry[label = 'Shared']");
-                        if (oldSharedEntryNode != null)
-                        {
-                            XmlNode oldSharedUsername = oldSharedEntryNode.SelectSingleNode("//DirectoryEntry[label = '" + userNm + "']");
-                            if (oldSharedUsername != null)
+                            DataTable user = userBLL.GetUserDetail(username);
+                            user.DefaultView.Sort = "UPDATEDON DESC";
+                            user = user.DefaultView.ToTable();
+                            string sharedUserFolder = adminFolderPath + username + "\\Shared";
+                            lastuserpath = user.Rows[0]["LASTUSERFOLDERPATH"].ToString();
+                            if (!Directory.Exists(sharedUserFolder))
                             {
-                                XmlNode oldSharedEntryToReplace = oldSharedUsername.SelectSingleNode("//DirectoryEntry[label = '" + xmlFolderDoc.ChildNodes[0]["label"].InnerText + "']");
-                                if (oldSharedEntryToReplace != null)  //for overwriting
+                                Directory.CreateDirectory(sharedUserFolder);
+                            }
+                            XmlDocument xmlFolderDoc = new XmlDocument();
+                            xmlFolderDoc.LoadXml(sharedFolderStructure);
+                            if (!Directory.Exists(sharedUserFolder + "\\" + userNm))
+                                Directory.CreateDirectory(sharedUserFolder + "\\" + userNm);
+                            string sharedItemPath = xmlFolderDoc.ChildNodes[0]["filepath"].InnerText.Replace(lastuserfolderpath, adminFolderPath + userNm);
+                            if (xmlFolderDoc.ChildNodes[0]["type"].InnerText == "folder")
+                            {
+                                folderName = sharedUserFolder + "\\" + userNm + "\\" + xmlFolderDoc.ChildNodes[0]["label"].InnerText;
+                                if (!Directory.Exists(folderName))
+                                    CopyDirectory(sharedItemPath, folderName);
+                            }
+                            else
+                            {
+                                folderName = sharedUserFolder + "\\" + userNm + "\\" + xmlFolderDoc.ChildNodes[0]["label"].InnerText;
+                                if (!File.Exists(folderName))
+                                    File.Copy(sharedItemPath + "\\" + xmlFolderDoc.ChildNodes[0]["label"].InnerText, folderName, true);
+                            }
+                            lastfolderStructure = user.Rows[0]["LASTUSERFOLDERSTRUCTURE"].ToString();
+                            if (lastfolderStructure == "")
+                                lastfolderStructure = "<Directory></Directory>";
+                            XmlDocument xmlUserFolderDoc = new XmlDocument();
+                            xmlUserFolderDoc.LoadXml(lastfolderStructure);
+                            XmlNodeList xmlNodes = xmlUserFolderDoc.ChildNodes[0].SelectNodes("DirectoryEntry");
+                            string folderEntryXmlHeader = "";
+                            string folderEntryXml = "";
+                            string fileEntryXml = "";
+                            string permission = "1|0|0";
+                            string newfilepath = lastuserpath + sharedUserFolder.Replace(adminFolderPath + username, "");
+                            bool updateStructure = true;
+                            XmlNode oldSharedEntryNode = xmlUserFolderDoc.ChildNodes[0].SelectSingleNode("//DirectoryEntry[label = 'Shared']");
+                            if (oldSharedEntryNode != null)
+                            {
+                                XmlNode oldSharedUsername = oldSharedEntryNode.SelectSingleNode("//DirectoryEntry[label = '" + userNm + "']");
+                                if (oldSharedUsername != null)
                                 {
-
-                                    if (xmlFolderDoc.ChildNodes[0]["type"].InnerText == "folder" && oldSharedEntryToReplace["filepath"].InnerText != newfilepath + "\\" + userNm)
+                                    XmlNode oldSharedEntryToReplace = oldSharedUsername.SelectSingleNode("//DirectoryEntry[label = '" + xmlFolderDoc.ChildNodes[0]["label"].InnerText + "']");
+                                    if (oldSharedEntryToReplace != null)  //for overwriting
                                     {
-                                        UpdateShareFolderDetails(xmlFolderDoc, xmlFolderDoc.ChildNodes[0], newfilepath + "\\" + userNm, sharedByUserId, userNm);
-                                        fileEntryXml = xmlFolderDoc.OuterXml;
-                                        oldSharedUsername.InnerXml = oldSharedUsername.InnerXml + fileEntryXml;
+
+                                        if (xmlFolderDoc.ChildNodes[0]["type"].InnerText == "folder" && oldSharedEntryToReplace["filepath"].InnerText != newfilepath + "\\" + userNm)
+                                        {
+                                            UpdateShareFolderDetails(xmlFolderDoc, xmlFolderDoc.ChildNodes[0], newfilepath + "\\" + userNm, sharedByUserId, userNm);
+                                            fileEntryXml = xmlFolderDoc.OuterXml;
+                                            oldSharedUsername.InnerXml = oldSharedUsername.InnerXml + fileEntryXml;
+                                        }
+                                        else
+                                        {
+                                            bool updateXML;
+                                            if (xmlFolderDoc.ChildNodes[0]["type"].InnerText == "file")
+                                            {
+                                                string path = oldSharedEntryToReplace["filepath"].InnerText + "\\" + oldSharedEntryToReplace["label"].InnerText;
+                                                updateXML = path == newfilepath + "\\" + userNm + "\\" + oldSharedEntryToReplace["label"].InnerText;
+                                            }
+                                            else updateXML = true;
+                                            if (!updateXML)
+                                            {
+                                                fileEntryXml = "<DirectoryEntry EntryId='@1' Depth='2' SharedByUserId = '" + sharedByUserId + "' SharedByUserName = '" + userNm + "'><type>" + xmlFolderDoc.ChildNodes[0]["type"].InnerText + "</type>" +
+                                            "<label>" + xmlFolderDoc.ChildNodes[0]["label"].InnerText + "</label><filepath>" + newfilepath + "\\" + userNm + "</filepath>"
+                                             + "<bytesSize>" + xmlFolderDoc.ChildNodes[0]["bytesSize"].InnerText + "</bytesSize><permissions>" + xmlFolderDoc.ChildNodes[0]["permissions"].InnerText + "</permissions></DirectoryEntry>";
+                                                oldSharedUsername.InnerXml = oldSharedUsername.InnerXml + fileEntryXml;
+                                            }
+                                            else updateStructure = false;
+                                        }
                                     }
                                     else
                                     {
-                                        bool updateXML;
-                                        if (xmlFolderDoc.ChildNodes[0]["type"].InnerText == "file")
-                                        {
-                                            string path = oldSharedEntryToReplace["filepath"].InnerText + "\\" + oldSharedEntryToReplace["label"].InnerText;
-                                            updateXML = path == newfilepath + "\\" + userNm + "\\" + oldSharedEntryToReplace["label"].InnerText;
-                                        }
-                                        else updateXML = true;
-                                        if (!updateXML)
-                                        {
-                                            fileEntryXml = "<DirectoryEntry EntryId='@1' Depth='2' SharedByUserId = '" + sharedByUserId + "' SharedByUserName = '" + userNm + "'><type>" + xmlFolderDoc.ChildNodes[0]["type"].InnerText + "</type>" +
-                                        "<label>" + xmlFolderDoc.ChildNodes[0]["label"].InnerText + "</label><filepath>" + newfilepath + "\\" + userNm + "</filepath>"
-                                         + "<bytesSize>" + xmlFolderDoc.ChildNodes[0]["bytesSize"].InnerText + "</bytesSize><permissions>" + xmlFolderDoc.ChildNodes[0]["permissions"].InnerText + "</permissions></DirectoryEntry>";
-                                            oldSharedUsername.InnerXml = oldSharedUsername.InnerXml + fileEntryXml;
-                                        }
-                                        else updateStructure = false;
+                                        updateStructure = false;
                                     }
                                 }
                                 else
                                 {
-                                    updateStructure = false;
+                                    folderEntryXmlHeader = "<DirectoryEntry EntryId='@2' Depth='1' SharedByUserId = '" + sharedByUserId + "' SharedByUserName = '" + userNm + "' ><type>folder</type><label>" + userNm + "</label>"
+                                       + "<filepath>" + newfilepath + "\\" + userNm + "</filepath><permissions>" + permission + "</permissions>";
+                                    if (xmlFolderDoc.ChildNodes[0]["type"].InnerText == "folder")
+                                    {
+                                        UpdateShareFolderDetails(xmlFolderDoc, xmlFolderDoc.ChildNodes[0], newfilepath + "\\" + userNm, sharedByUserId, userNm);
+                                        fileEntryXml = xmlFolderDoc.OuterXml;
+                                    }
+                                    else
+                                        fileEntryXml = "<DirectoryEntry EntryId='@1' Depth='2' SharedByUserId = '" + sharedByUserId + "' SharedByUserName = '" + userNm + "'><type>" + xmlFolderDoc.ChildNodes[0]["type"].InnerText + "</type>" +
+                                       "<label>" + xmlFolderDoc.ChildNodes[0]["label"].InnerText + "</label><filepath>" + newfilepath + "\\" + userNm + "</filepath>"
+                                        + "<bytesSize>" + xmlFolderDoc.ChildNodes[0]["bytesSize"].InnerText + "</bytesSize><permissions>" + xmlFolderDoc.ChildNodes[0]["permissions"].InnerText + "</permissions></DirectoryEntry>";
+
+                                    oldSharedEntryNode.InnerXml = oldSharedEntryNode.InnerXml + folderEntryXmlHeader + fileEntryXml + "</DirectoryEntry>";
                                 }
                             }
                             else
                             {
+                                folderEntryXml = "<DirectoryEntry EntryId='@1' Depth='0' ><type>folder</type><label>Shared</label>"
+                                + "<filepath>" + newfilepath + "</filepath><permissions>" + permission + "</permissions>";
                                 folderEntryXmlHeader = "<DirectoryEntry EntryId='@2' Depth='1' SharedByUserId = '" + sharedByUserId + "' SharedByUserName = '" + userNm + "' ><type>folder</type><label>" + userNm + "</label>"
                                    + "<filepath>" + newfilepath + "\\" + userNm + "</filepath><permissions>" + permission + "</permissions>";
                                 if (xmlFolderDoc.ChildNodes[0]["type"].InnerText == "folder")
@@ -1061,49 +1078,37 @@ namespace Private.Cloud.UI
                                     fileEntryXml = xmlFolderDoc.OuterXml;
                                 }
                                 else
-                                    fileEntryXml = "<DirectoryEntry EntryId='@1' Depth='2' SharedByUserId = '" + sharedByUserId + "' SharedByUserName = '" + userNm + "'><type>" + xmlFolderDoc.ChildNodes[0]["type"].InnerText + "</type>" +
+                                    fileEntryXml = "<DirectoryEntry EntryId='@3' Depth='2' SharedByUserId = '" + sharedByUserId + "' SharedByUserName = '" + userNm + "'><type>" + xmlFolderDoc.ChildNodes[0]["type"].InnerText + "</type>" +
                                    "<label>" + xmlFolderDoc.ChildNodes[0]["label"].InnerText + "</label><filepath>" + newfilepath + "\\" + userNm + "</filepath>"
                                     + "<bytesSize>" + xmlFolderDoc.ChildNodes[0]["bytesSize"].InnerText + "</bytesSize><permissions>" + xmlFolderDoc.ChildNodes[0]["permissions"].InnerText + "</permissions></DirectoryEntry>";
 
-                                oldSharedEntryNode.InnerXml = oldSharedEntryNode.InnerXml + folderEntryXmlHeader + fileEntryXml + "</DirectoryEntry>";
+                                folderEntryXml = folderEntryXml + folderEntryXmlHeader + fileEntryXml + "</DirectoryEntry></DirectoryEntry>";
+
+                                if (xmlUserFolderDoc.InnerXml == "")
+                                    xmlUserFolderDoc.InnerXml = "<Directory>" + folderEntryXml.Replace(" & "," &amp; ") + "</Directory>";
+                                else
+                                    xmlUserFolderDoc.InnerXml = "<Directory>" + xmlUserFolderDoc.ChildNodes[0].InnerXml + folderEntryXml.Replace(" & " , " &amp; ") + "</Directory>";
                             }
-                        }
-                        else
-                        {
-                            folderEntryXml = "<DirectoryEntry EntryId='@1' Depth='0' ><type>folder</type><label>Shared</label>"
-                            + "<filepath>" + newfilepath + "</filepath><permissions>" + permission + "</permissions>";
-                            folderEntryXmlHeader = "<DirectoryEntry EntryId='@2' Depth='1' SharedByUserId = '" + sharedByUserId + "' SharedByUserName = '" + userNm + "' ><type>folder</type><label>" + userNm + "</label>"
-                               + "<filepath>" + newfilepath + "\\" + userNm + "</filepath><permissions>" + permission + "</permissions>";
-                            if (xmlFolderDoc.ChildNodes[0]["type"].InnerText == "folder")
+                            if (updateStructure)
                             {
-                                UpdateShareFolderDetails(xmlFolderDoc, xmlFolderDoc.ChildNodes[0], newfilepath + "\\" + userNm, sharedByUserId, userNm);
-                                fileEntryXml = xmlFolderDoc.OuterXml;
+                                folderEntryXml = xmlUserFolderDoc.InnerXml;
+                                CheckForDirectoryEntrId(ref folderEntryXml);
+                                xmlUserFolderDoc.InnerXml = folderEntryXml;
+                                userBLL.UpdateLastUserFolderStructure(userIds[i], xmlUserFolderDoc.InnerXml);
                             }
-                            else
-                                fileEntryXml = "<DirectoryEntry EntryId='@3' Depth='2' SharedByUserId = '" + sharedByUserId + "' SharedByUserName = '" + userNm + "'><type>" + xmlFolderDoc.ChildNodes[0]["type"].InnerText + "</type>" +
-                               "<label>" + xmlFolderDoc.ChildNodes[0]["label"].InnerText + "</label><filepath>" + newfilepath + "\\" + userNm + "</filepath>"
-                                + "<bytesSize>" + xmlFolderDoc.ChildNodes[0]["bytesSize"].InnerText + "</bytesSize><permissions>" + xmlFolderDoc.ChildNodes[0]["permissions"].InnerText + "</permissions></DirectoryEntry>";
-
-                            folderEntryXml = folderEntryXml + folderEntryXmlHeader + fileEntryXml + "</DirectoryEntry></DirectoryEntry>";
-
-                            if (xmlUserFolderDoc.InnerXml == "")
-                                xmlUserFolderDoc.InnerXml = "<Directory>" + folderEntryXml.Replace(" & "," &amp; ") + "</Directory>";
-                            else
-                                xmlUserFolderDoc.InnerXml = "<Directory>" + xmlUserFolderDoc.ChildNodes[0].InnerXml + folderEntryXml.Replace(" & " , " &amp; ") + "</Directory>";
                         }
-                        if (updateStructure)
-                        {
-                            folderEntryXml = xmlUserFolderDoc.InnerXml;
-                            CheckForDirectoryEntrId(ref folderEntryXml);
-                            xmlUserFolderDoc.InnerXml = folderEntryXml;
-                            userBLL.UpdateLastUserFolderStructure(userIds[i], xmlUserFolderDoc.InnerXml);
-                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        // the other recipients still get the entry
+                        ErrorText += AppGlobals.GetLogText(ex, "Server", "");
                     }
                     i++;
                 }
             }
             catch (Exception ex)
             {
+                ErrorText += AppGlobals.GetLogText(ex, "Server", "");
             }
         }
         private static void UpdateShareFolderDetails(XmlDocument sharedFolderDoc, XmlNode sharedFolderNode, string sharedfolderPath, string sharedByUserId, string sharedByUserName)

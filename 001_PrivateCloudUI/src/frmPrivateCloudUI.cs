@@ -192,6 +192,7 @@ namespace Private.Cloud.UI
                         // The state is reset to None before returning so that the next start
                         // attempt does not see the stale failure immediately.
                         ServerHandler.State = ServerState.None;
+                        tmrAD.Enabled = false;
                         MessageBox.Show("Server [" + ServerHandler.IP + ":" + ServerHandler.Port + "] is unavailable. Verify if IP/Port provided is correct or not.", "", MessageBoxButtons.OK, MessageBoxIcon.Stop);
                         return;
                     }
@@ -694,6 +695,10 @@ namespace Private.Cloud.UI
                 txtServerPort.Text = ServerHandler.Port;
                 
                 txtCreateUserFolderPath.Text = txtFolderPath.Text;
+                // New user folders and rename tracking follow the new master folder.
+                adminFolderPath = txtFolderPath.Text;
+                if (System.IO.Directory.Exists(adminFolderPath))
+                    fileWatcher.Path = adminFolderPath;
                 
                 // Shortcuts to the master folder are created in the user profile's Links folder
                 // and on the desktop.
@@ -1279,9 +1284,8 @@ namespace Private.Cloud.UI
             txtEmailUserName.Text = dtEmailSetting.Rows[0]["username"].ToString();
             txtEmailPassword.Text = dtEmailSetting.Rows[0]["password"].ToString();
             txtSMTPHost.Text = dtEmailSetting.Rows[0]["smtphost"].ToString();
-            txtEmailPort.Text = dtEmailSetting.Rows[0]["port"].ToString();
             // Setting chkEmailSSL.Checked raises chkEmailSSL_CheckedChanged when the value
-            // changes, which replaces the port just loaded with 587 or 25.
+            // changes, which sets the port to 587 or 25, so the stored port is loaded after it.
             if (bool.Parse(dtEmailSetting.Rows[0]["authentication"].ToString()))
             {
                 chkSMTPAuth.Checked = true;
@@ -1298,6 +1302,7 @@ namespace Private.Cloud.UI
             {
                 chkEmailSSL.Checked = false;
             }
+            txtEmailPort.Text = dtEmailSetting.Rows[0]["port"].ToString();
         }
 
         private void chkEmailSSL_CheckedChanged(object sender, EventArgs e)

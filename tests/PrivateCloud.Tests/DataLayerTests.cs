@@ -1,4 +1,5 @@
 using System.Data;
+using System.Reflection;
 using Cryptography;
 using Private.Cloud.BLL;
 using Xunit;
@@ -81,6 +82,12 @@ namespace PrivateCloud.Tests
             Assert.Equal("2525", custom["port"].ToString());
             Assert.True(bool.Parse(custom["authentication"].ToString()));
             Assert.False(bool.Parse(custom["ssl"].ToString()));
+
+            // the server window shows the stored port, not the SSL box's default one
+            bll.UpdateEmailSettings("u", "p", "Me", "me@x.y", "127.0.0.1", "2465", 1, 1, 3);
+            Private.Cloud.UI.frmPrivateCloudUI form = new Private.Cloud.UI.frmPrivateCloudUI();
+            typeof(Private.Cloud.UI.frmPrivateCloudUI).GetMethod("LoadEmailSettings", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { 3 });
+            Assert.Equal("2465", ((System.Windows.Forms.TextBox)typeof(Private.Cloud.UI.frmPrivateCloudUI).GetField("txtEmailPort", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).Text);
         }
     }
 }

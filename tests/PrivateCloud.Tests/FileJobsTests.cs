@@ -232,6 +232,12 @@ namespace PrivateCloud.Tests
             ClientHandler.StartCommunication(MessageType.UploadFile, bob, "");
             Assert.Equal("m", File.ReadAllText(Path.Combine(TestServer.MasterFolder, "bob", "mine.txt")));
             Assert.Contains("SharedByUserName=\"alice\"", TestServer.User("bob")["LASTUSERFOLDERSTRUCTURE"].ToString());
+
+            // removing the sharing takes bob's copy away
+            string docsEntry = "<DirectoryEntry><type>folder</type><label>docs</label><filepath>" + Path.Combine(alice.FolderPath, "docs") + "</filepath></DirectoryEntry>";
+            ClientHandler.StartCommunication(MessageType.RemoveSharing, alice, docsEntry + "~~bob");
+            Assert.Equal(ClientState.ActionSuccess, ClientHandler.State);
+            Assert.False(Directory.Exists(Path.Combine(TestServer.MasterFolder, "bob", "Shared", "alice", "docs")));
         }
     }
 }
