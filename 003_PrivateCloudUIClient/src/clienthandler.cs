@@ -1066,6 +1066,9 @@ namespace Private.Cloud.UI.Client
                         else
                         {
                             string fileToMove = xmlNodes2[0]["filepath"].InnerText;
+                            // A file that changed its size locally gets a new entry but is not missing: it is uploaded, not overwritten.
+                            if (File.Exists(fileToMove + "\\" + xmlNodes2[0]["label"].InnerText))
+                                continue;
                             if (!CheckIfParentFolderIsInDownloadList(filesToDownload, fileToMove))
                             {
                                 filesToDownload += xmlNodes2[0]["type"].InnerText + split + xmlNodes2[0]["filepath"].InnerText

@@ -66,6 +66,15 @@ namespace PrivateCloud.Tests
             Assert.Equal(new[] { "docs" }, Array.ConvertAll(Directory.GetDirectories(serverFolder), Path.GetFileName));
             Assert.Equal(new[] { "one.txt" }, Array.ConvertAll(Directory.GetFiles(serverFolder), Path.GetFileName));
 
+            // the admin takes write from docs, and the next upload keeps it
+            dlgPermissions permissions = new dlgPermissions { UserId = (int)alice.UserId };
+            typeof(dlgPermissions).GetMethod("dlgPermissions_Load", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(permissions, new object[] { null, EventArgs.Empty });
+            AdvancedDataGridView.TreeGridView grid = (AdvancedDataGridView.TreeGridView)typeof(dlgPermissions).GetField("grdFolder", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(permissions);
+            for (int i = 0; i < grid.Nodes.Count; i++)
+                if (grid.Nodes[i].Cells[0].Value.ToString() == "docs") grid.Nodes[i].Cells[2].Value = false;
+            MessageBoxes.Answer(() => typeof(dlgPermissions).GetMethod("SaveFolderPermissions", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(permissions, null));
+            Assert.Equal("1|0|1", DocsPermissions());
+
             File.Delete(Path.Combine(alice.FolderPath, "docs", "two.txt"));
             File.WriteAllText(Path.Combine(alice.FolderPath, "one.txt"), "one, longer");
             Assert.True(ClientHandler.CheckFolderChanges(MessageType.UploadFile));
@@ -73,6 +82,14 @@ namespace PrivateCloud.Tests
             Assert.True(ClientHandler.ErrorText == "", ClientHandler.ErrorText);
             Assert.False(File.Exists(Path.Combine(serverFolder, "docs", "two.txt")));
             Assert.Equal("one, longer", File.ReadAllText(Path.Combine(serverFolder, "one.txt")));
+            Assert.Equal("1|0|1", DocsPermissions());
+        }
+
+        private static string DocsPermissions()
+        {
+            System.Xml.XmlDocument structure = new System.Xml.XmlDocument();
+            structure.LoadXml(TestServer.User("alice")["LASTUSERFOLDERSTRUCTURE"].ToString());
+            return structure.SelectSingleNode("//DirectoryEntry[label='docs']/permissions").InnerText;
         }
 
         [Fact]
@@ -163,12 +180,14 @@ namespace PrivateCloud.Tests
             Directory.Delete(Path.Combine(folder, "docs"), true);
             File.Delete(Path.Combine(folder, "notes", "a.txt"));
             File.Delete(Path.Combine(folder, "notes", "b.txt"));
+            File.WriteAllText(Path.Combine(folder, "top.txt"), "t, changed"); // changed, not missing
 
             UserInfo again = TestServer.SignIn("alice", "pw");
             Assert.True(ClientHandler.CheckFolderChanges(MessageType.UploadFile));
             ClientHandler.StartCommunication(MessageType.UploadFile, again, "");
             Assert.True(ClientHandler.ErrorText == "", ClientHandler.ErrorText);
-            Assert.Equal("t", File.ReadAllText(Path.Combine(folder, "top.txt")));
+            Assert.Equal("t, changed", File.ReadAllText(Path.Combine(folder, "top.txt")));
+            Assert.Equal("t, changed", File.ReadAllText(Path.Combine(TestServer.MasterFolder, "alice", "top.txt")));
             Assert.Equal("k", File.ReadAllText(Path.Combine(folder, "docs", "kept.txt")));
             Assert.Equal("d", File.ReadAllText(Path.Combine(folder, "docs", "sub", "deep.txt")));
             Assert.Equal("a", File.ReadAllText(Path.Combine(folder, "notes", "a.txt")));

@@ -245,6 +245,13 @@ namespace Private.Cloud.Globals
                     }
                 }
 
+                // An entry that the user's scan leaves without permissions keeps those set on the server.
+                XmlNodeList serverEntries = serverXml.SelectNodes("//DirectoryEntry[permissions != '' and filepath and label]");
+                foreach (XmlNode Node in serverXmlTmp.SelectNodes("//DirectoryEntry[permissions = '' and filepath and label]"))
+                    foreach (XmlNode serverNode in serverEntries)
+                        if (serverNode["filepath"].InnerText == Node["filepath"].InnerText && serverNode["label"].InnerText == Node["label"].InnerText)
+                            Node["permissions"].InnerText = serverNode["permissions"].InnerText;
+
                 XmlNode serverSharedNode = serverXml.SelectSingleNode("//DirectoryEntry[label='Shared']");
 
                 // The server's Shared entry carries the sharing details, so it is kept over the user's.
