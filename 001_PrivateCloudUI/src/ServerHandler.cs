@@ -348,8 +348,7 @@ namespace Private.Cloud.UI
                             userId = udtUser.Rows[0]["USERID"].ToString();
                             userBLL.SaveUserSettings(userId, folderPath, userfolderpath, params1[3], autoSyncTime, params1[6], params1[7]);
                             userBLL.UpdateServerFolderStructure(userId, folderPath, folderStructure, userfolderpath);
-                            UpdateSharedFolderSettings(userId, folderStructure);
-                            sendOkay = true;
+                            sendOkay = UpdateSharedFolderSettings(userId, folderStructure);
                             break;
                         }
                     case "DOWNLOADFILES":
@@ -914,23 +913,25 @@ namespace Private.Cloud.UI
             return userList;
 
         }
-        private static void UpdateSharedFolderSettings(string sharedByUserId, string folderXML)
+        private static bool UpdateSharedFolderSettings(string sharedByUserId, string folderXML)
         {
             try
             {
-                if (folderXML == "") return;
+                if (folderXML == "") return true;
                 XmlDocument xmldoc = new XmlDocument();
                 xmldoc.LoadXml(folderXML);
-                RecurseSharedFolderSettings(sharedByUserId, xmldoc.ChildNodes[0]);
+                return RecurseSharedFolderSettings(sharedByUserId, xmldoc.ChildNodes[0]);
             }
             catch (Exception ex)
             {
-
+                ErrorText += AppGlobals.GetLogText(ex, "Server", "");
+                return false;
             }
         }
-        private static void RecurseSharedFolderSettings(string sharedByUserId, XmlNode oParent)
+        private static bool RecurseSharedFolderSettings(string sharedByUserId, XmlNode oParent)
         {
             XmlNode oNode;
+            bool saved = true;
 
             XmlNodeList oNodeList = oParent.SelectNodes("DirectoryEntry");
             oNode = oParent;
@@ -938,19 +939,21 @@ namespace Private.Cloud.UI
             {
                 string SharedUsersIDs = oParent.Attributes["SharedUsersIDs"].Value;
                 string SharedUsers = oParent.Attributes["SharedUsers"].Value;
-                AddSharedFolderStructure(sharedByUserId, SharedUsers, SharedUsersIDs, oParent.OuterXml);
+                saved = AddSharedFolderStructure(sharedByUserId, SharedUsers, SharedUsersIDs, oParent.OuterXml);
 
             }
             else if (oParent.HasChildNodes)
             {
                 foreach (XmlNode oNodeItem in oNodeList)
                 {
-                    RecurseSharedFolderSettings(sharedByUserId, oNodeItem);
+                    saved &= RecurseSharedFolderSettings(sharedByUserId, oNodeItem);
                 }
             }
+            return saved;
         }
-        private static void AddSharedFolderStructure(string sharedByUserId, string sharedToUserNames, string sharedToUserIds, string sharedFolderStructure)
+        private static bool AddSharedFolderStructure(string sharedByUserId, string sharedToUserNames, string sharedToUserIds, string sharedFolderStructure)
         {
+            bool saved = true;
             try
             {
                 string lastfolderStructure = "";
@@ -1102,6 +1105,7 @@ namespace Private.Cloud.UI
                     {
                         // the other recipients still get the entry
                         ErrorText += AppGlobals.GetLogText(ex, "Server", "");
+                        saved = false;
                     }
                     i++;
                 }
@@ -1109,7 +1113,9 @@ namespace Private.Cloud.UI
             catch (Exception ex)
             {
                 ErrorText += AppGlobals.GetLogText(ex, "Server", "");
+                saved = false;
             }
+            return saved;
         }
         private static void UpdateShareFolderDetails(XmlDocument sharedFolderDoc, XmlNode sharedFolderNode, string sharedfolderPath, string sharedByUserId, string sharedByUserName)
         {
@@ -1815,10 +1821,10 @@ namespace Private.Cloud.UI
                 }
                 fileSize = BitConverter.ToInt32(fileData, 0);
                 int filePathLen = BitConverter.ToInt32(fileData, 4);
-                fileName = Encoding.ASCII.GetString(fileData, 8, filePathLen);
+                string sentName = Encoding.ASCII.GetString(fileData, 8, filePathLen);
                 int readBytesTill = 8 + filePathLen;
                 fileLength = bytesReceived - readBytesTill;
-                string currentrunningPath = Path.GetFileName(fileName.Substring(0, fileName.LastIndexOf("#")));
+                string currentrunningPath = Path.GetFileName(sentName.Substring(0, sentName.LastIndexOf("#")));
 
                 if (File.Exists(currentrunningPath))
                     File.Delete(currentrunningPath);
@@ -1859,8 +1865,8 @@ namespace Private.Cloud.UI
                 ErrorText += AppGlobals.GetLogText(ex, "Server", "");
                 if (writer != null)
                     writer.Close();
-                if (File.Exists(serverfolderpath + fileName))
-                    File.Delete(serverfolderpath + fileName);
+                if (File.Exists(fileName))
+                    File.Delete(fileName);
                 Console.WriteLine(ex.Message);
                 if (client != null) client.Close();
                 switch (ex.SocketErrorCode)
@@ -1953,8 +1959,8 @@ namespace Private.Cloud.UI
                 ErrorText += AppGlobals.GetLogText(ex, "Server", "");
                 if (writer != null)
                     writer.Close();
-                if (File.Exists(serverfolderpath + fileName))
-                    File.Delete(serverfolderpath + fileName);
+                if (File.Exists(fileName))
+                    File.Delete(fileName);
             }
         }
         #endregion

@@ -498,7 +498,7 @@ namespace Private.Cloud.UI
                 MessageBox.Show("Username is Already Exist!", "", MessageBoxButtons.OK, MessageBoxIcon.Stop);
                 return;
             }
-            else if (objUser.isUserFolderExist(txtCreateUserFolderPath.Text) > 0)
+            else if (objUser.isUserFolderExist(txtCreateUserFolderPath.Text) > 0 && objUser.GetUserServerFolderPath(txtCreateUsername.Text) != txtCreateUserFolderPath.Text)
             {
                 MessageBox.Show("Folder: " + txtCreateUserFolderPath.Text + " Already assigned to other user.", "", MessageBoxButtons.OK, MessageBoxIcon.Stop);
                 return;
@@ -521,8 +521,9 @@ namespace Private.Cloud.UI
             else
             {
                 // lblBrowseUserFolder is a hidden flag label. "yes" means the user picked an
-                // existing folder, so it is neither checked for existence nor created.
-                if (lblBrowseUserFolder.Text != "yes")
+                // existing folder, so it is neither checked for existence nor created. An edited
+                // user keeps its own folder or a picked one.
+                if (lblBrowseUserFolder.Text != "yes" && btnCreateUser.Text == "Create")
                 {
                     // An auto-built folder must not already exist on disk. This keeps a new user
                     // from taking over an existing folder's contents.

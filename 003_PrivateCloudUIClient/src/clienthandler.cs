@@ -1190,11 +1190,11 @@ namespace Private.Cloud.UI.Client
                 totalLength = BitConverter.ToInt32(buffer, 0);
                 rFileNameLength = BitConverter.ToInt32(buffer, 4);
 
-                Name = Encoding.ASCII.GetString(buffer, 8, rFileNameLength);
+                string sentName = Encoding.ASCII.GetString(buffer, 8, rFileNameLength);
 
                 fileLength = 8 + rFileNameLength;
                 LeftData = recv - fileLength;
-                Name = Path.GetFileName(Name.Substring(0, Name.LastIndexOf("#")));
+                Name = Path.GetFileName(sentName.Substring(0, sentName.LastIndexOf("#")));
 
                 string fileNameToSave = Name;
                 if (File.Exists(fileNameToSave)) File.Delete(fileNameToSave);
@@ -1226,7 +1226,7 @@ namespace Private.Cloud.UI.Client
             catch (SocketException ex)
             {
                 if (Writer != null) Writer.Close();
-                if (File.Exists(clientfolderpath + Name)) File.Delete(clientfolderpath + Name);
+                if (File.Exists(Name)) File.Delete(Name);
                 Console.WriteLine(ex.Message);
                 if (client != null) client.Close();
 
@@ -1301,7 +1301,7 @@ namespace Private.Cloud.UI.Client
             {
                 ErrorText += AppGlobals.GetLogText(ex, "Server", "");
                 if (Writer != null) Writer.Close();
-                if (File.Exists(clientfolderpath + Name)) File.Delete(clientfolderpath + Name);
+                if (File.Exists(Name)) File.Delete(Name);
             }
         }
         private static void CopyFoldersToGivenPath(string clientfolderpath, string username, string serverfolderpath)

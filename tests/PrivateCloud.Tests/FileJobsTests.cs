@@ -257,6 +257,12 @@ namespace PrivateCloud.Tests
             ClientHandler.StartCommunication(MessageType.RemoveSharing, alice, docsEntry + "~~bob");
             Assert.Equal(ClientState.ActionSuccess, ClientHandler.State);
             Assert.False(Directory.Exists(Path.Combine(TestServer.MasterFolder, "bob", "Shared", "alice", "docs")));
+
+            // a recipient that is no user is reported, and the others still get the folder
+            alice.UserFolderStructure = alice.UserFolderStructure.Replace("SharedUsers=\"bob\" SharedUsersIDs=\"" + bobId, "SharedUsers=\"bob,zoe\" SharedUsersIDs=\"" + bobId + ",0");
+            ClientHandler.StartCommunication(MessageType.SaveSettings, alice, "");
+            Assert.Equal(ClientState.Disconnected, ClientHandler.State);
+            Assert.Equal("p", File.ReadAllText(Path.Combine(TestServer.MasterFolder, "bob", "Shared", "alice", "docs", "plan.txt")));
         }
     }
 }
