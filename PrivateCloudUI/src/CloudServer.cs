@@ -26,7 +26,6 @@ namespace Private.Cloud.UI
 
         public static void StartListening()
         {
-            byte[] Buffer = new Byte[1024];
             IPHostEntry ipHostInfo = Dns.Resolve(Dns.GetHostName());
             IPAddress ipAddress = ipHostInfo.AddressList[0];
             IPEndPoint localEndPoint = new IPEndPoint(ipAddress, 11000);
@@ -80,7 +79,7 @@ namespace Private.Cloud.UI
             {
                 StateObject state = new StateObject();
                 state.workSocket = handler;
-                handler.BeginReceive(state.buffer, 0, 1024, 0, ClientRequestCallback, state);
+                handler.BeginReceive(state.buffer, 0, StateObject.BufferSize, 0, ClientRequestCallback, state);
 
             }
             catch (Exception ex)
@@ -119,7 +118,7 @@ namespace Private.Cloud.UI
                     else
                     {
                         // Not all data received. Get more.
-                        handler.BeginReceive(state.buffer, 0, 1024, 0, ClientRequestCallback, state);
+                        handler.BeginReceive(state.buffer, 0, StateObject.BufferSize, 0, ClientRequestCallback, state);
                     }
                 }
                 else
@@ -315,7 +314,7 @@ namespace Private.Cloud.UI
                 else
                 {
                     // Not all data received. Get more.
-                    handler.BeginReceive(state.buffer, 0, 1024, 0, ReadCallback, state);
+                    handler.BeginReceive(state.buffer, 0, StateObject.BufferSize, 0, ReadCallback, state);
                 }
 
             }

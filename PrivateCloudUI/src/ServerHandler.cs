@@ -34,7 +34,6 @@ namespace Private.Cloud.UI
         }
         public static void StartListening()
         {
-            byte[] bytes = new Byte[10240];
             try
             {
                 IPAddress serverAddress = IPAddress.Parse(IP);
@@ -98,7 +97,7 @@ namespace Private.Cloud.UI
             {
                 StateObject state = new StateObject();
                 state.workSocket = handler;
-                handler.BeginReceive(state.buffer, 0, 1024, 0, new AsyncCallback(HandleClientRequestCallback), state);
+                handler.BeginReceive(state.buffer, 0, StateObject.BufferSize, 0, new AsyncCallback(HandleClientRequestCallback), state);
             }
             catch (Exception ex)
             {
@@ -128,7 +127,7 @@ namespace Private.Cloud.UI
                     }
                     else
                     {
-                        handler.BeginReceive(state.buffer, 0, 1024, 0, new AsyncCallback(HandleClientRequestCallback), state);
+                        handler.BeginReceive(state.buffer, 0, StateObject.BufferSize, 0, new AsyncCallback(HandleClientRequestCallback), state);
                     }
                 }
             }
@@ -151,8 +150,8 @@ namespace Private.Cloud.UI
             bool dispose = true;
             try
             {
-                string strCommand = request.ToString().Substring(0, request.IndexOf("["));
-                string strLength = request.ToString().Replace(strCommand, "").Replace("[", "").Replace("]", "");
+                string strCommand = request.Substring(0, request.IndexOf("["));
+                string strLength = request.Replace(strCommand, "").Replace("[", "").Replace("]", "");
                 string strResponse = "";
 
                 BLLUser userBLL = new BLLUser();
@@ -176,13 +175,9 @@ namespace Private.Cloud.UI
                 bool isShowSyncEnabled = false;
                 string autoSyncTime = "";
                 string sharedUsersIDs;
-                string sendSuccessandreceive = AppGlobals.cmdOKAY;
-                byte[] temp = Encoding.ASCII.GetBytes(sendSuccessandreceive);
-                int size = temp.Length;
-                byte[] send = new byte[size];
-                send = Encoding.ASCII.GetBytes(sendSuccessandreceive);
+                byte[] send = Encoding.ASCII.GetBytes(AppGlobals.cmdOKAY);
 
-                handler.Send(send, size, 0);
+                handler.Send(send, send.Length, 0);
 
                 #region Receive data
                 switch (strCommand)
@@ -292,8 +287,8 @@ namespace Private.Cloud.UI
                                 Send(handler, AppGlobals.cmdOKAY);
                             }
                             request = ReceiveClientRequest(handler);
-                            strCommand = request.ToString().Substring(0, request.IndexOf("["));
-                            strLength = request.ToString().Replace(strCommand, "").Replace("[", "").Replace("]", "");
+                            strCommand = request.Substring(0, request.IndexOf("["));
+                            strLength = request.Replace(strCommand, "").Replace("[", "").Replace("]", "");
                             Send(handler, AppGlobals.cmdOKAY);
 
                             strResponse = ReceiveData(handler, int.Parse(strLength));
@@ -673,7 +668,7 @@ namespace Private.Cloud.UI
                     }
                     if (count > 0)
                     {
-                        Send(handler, AppGlobals.cmdRENAMEFILE + " " + pathToRename.ToString() + AppGlobals.prefix);
+                        Send(handler, AppGlobals.cmdRENAMEFILE + " " + pathToRename + AppGlobals.prefix);
                         response = ReceiveWithPrefix(handler);
                         Send(handler, AppGlobals.cmdRENAMEFILEEND + AppGlobals.prefix);
                         response = ReceiveWithPrefix(handler);
@@ -704,7 +699,7 @@ namespace Private.Cloud.UI
         private static void SyncShareFilesWithUsers(string type, string fileserverpath,string sharedUsers,string sharedByUserName)
         {
             BLLUser userBLL = new BLLUser();
-            string[] users = sharedUsers.Split(Convert.ToChar(","));
+            string[] users = sharedUsers.Split(',');
             DataTable udtUser;
             string userfilepath;
             string serversharefolder;
@@ -904,7 +899,7 @@ namespace Private.Cloud.UI
             string userList = "";
             BLLUser userBll = new BLLUser();
             DataTable udtUser = userBll.GetUserList();
-            udtUser.DefaultView.RowFilter = "USERID <> " + skipUserId.ToString() + " AND ISADMIN = 0 AND ISACTIVE = 1";
+            udtUser.DefaultView.RowFilter = "USERID <> " + skipUserId + " AND ISADMIN = 0 AND ISACTIVE = 1";
             udtUser = udtUser.DefaultView.ToTable();
             foreach (DataRow row in udtUser.Rows)
             {
@@ -930,11 +925,9 @@ namespace Private.Cloud.UI
         }
         private static bool RecurseSharedFolderSettings(string sharedByUserId, XmlNode oParent)
         {
-            XmlNode oNode;
             bool saved = true;
 
             XmlNodeList oNodeList = oParent.SelectNodes("DirectoryEntry");
-            oNode = oParent;
             if (oParent.Attributes["SharedUsersIDs"] != null)
             {
                 string SharedUsersIDs = oParent.Attributes["SharedUsersIDs"].Value;
@@ -1239,13 +1232,6 @@ namespace Private.Cloud.UI
                                 {
                                     destFolderPath = destFolderPath.Substring(folderOffset);
                                     ICSharpCode.SharpZipLib.Zip.ZipEntry entry = new ICSharpCode.SharpZipLib.Zip.ZipEntry(destFolderPath);
-                                    try
-                                    {
-                                    }
-                                    catch (Exception ex)
-                                    {
-                                        ex1 = ex;
-                                    }
                                     File.Copy(fileName, destFolderPath, true);
                                     entry.DateTime = DateTime.Now;
                                     entry.Comment = attributes[1].Replace(lastUserFolderPath, currentUserFolderPath);
@@ -1403,7 +1389,7 @@ namespace Private.Cloud.UI
                 //send the files
                 int packet = 1;
                 int fileLength = (int)reader.BaseStream.Length;
-                int percentComplete = (int)((float)totalRead / (float)fileLength * 100f);
+                int percentComplete = (int)((float)totalRead / fileLength * 100f);
                 while (totalRead < reader.BaseStream.Length)
                 {
                     if (totalRead + BufferSize <= reader.BaseStream.Length)
@@ -1411,7 +1397,7 @@ namespace Private.Cloud.UI
                         reader.Read(file, 0, BufferSize);
 
                         totalRead = totalRead + BufferSize;
-                        percentComplete = (int)((float)totalRead / (float)fileLength * 100f);
+                        percentComplete = (int)((float)totalRead / fileLength * 100f);
                         client.Send(file);
                     }
                     else
@@ -1419,7 +1405,7 @@ namespace Private.Cloud.UI
                         byte[] lastfile = new byte[(int)reader.BaseStream.Length - totalRead];
                         reader.Read(lastfile, 0, (int)reader.BaseStream.Length - totalRead);
                         totalRead = (int)reader.BaseStream.Length;
-                        percentComplete = (int)((float)totalRead / (float)fileLength * 100f);
+                        percentComplete = (int)((float)totalRead / fileLength * 100f);
 
                         client.Send(lastfile);
                     }
