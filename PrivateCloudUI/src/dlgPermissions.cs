@@ -69,7 +69,7 @@ namespace Private.Cloud.UI
             try
             {
                 xmlDoc.LoadXml(folderXML);                
-                loopNodes2(xmlDoc.ChildNodes[0], null);
+                loopNodes(xmlDoc.ChildNodes[0], null);
             }
             catch (Exception e)
             {
@@ -79,52 +79,48 @@ namespace Private.Cloud.UI
             }
         }
 
-        private void loopNodes2(XmlNode oParent, TreeGridNode root)
+        private void loopNodes(XmlNode oParent, TreeGridNode root)
         {
-            XmlNode oChildNodes;
-
             TreeGridNode rootNode = null;
             XmlNodeList dirEntries = oParent.SelectNodes("DirectoryEntry");
 
-            oChildNodes = oParent;
-
-            if (oChildNodes["type"] != null)
+            if (oParent["type"] != null)
             {
 
-                if (oChildNodes["type"].InnerText == "folder")
+                if (oParent["type"].InnerText == "folder")
                 {
                     if (root != null)
                         rootNode = root.Nodes.Add(
-                        oChildNodes["label"].InnerText,
-                        GetPermissionValue(Permission.Read, oChildNodes["permissions"].InnerText),
-                        GetPermissionValue(Permission.Write, oChildNodes["permissions"].InnerText),
-                        GetPermissionValue(Permission.Delete, oChildNodes["permissions"].InnerText));
+                        oParent["label"].InnerText,
+                        GetPermissionValue(Permission.Read, oParent["permissions"].InnerText),
+                        GetPermissionValue(Permission.Write, oParent["permissions"].InnerText),
+                        GetPermissionValue(Permission.Delete, oParent["permissions"].InnerText));
                     else
                         rootNode = grdFolder.Nodes.Add(
-                        oChildNodes["label"].InnerText,
-                        GetPermissionValue(Permission.Read, oChildNodes["permissions"].InnerText), 
-                        GetPermissionValue(Permission.Write, oChildNodes["permissions"].InnerText),
-                        GetPermissionValue(Permission.Delete, oChildNodes["permissions"].InnerText));
+                        oParent["label"].InnerText,
+                        GetPermissionValue(Permission.Read, oParent["permissions"].InnerText), 
+                        GetPermissionValue(Permission.Write, oParent["permissions"].InnerText),
+                        GetPermissionValue(Permission.Delete, oParent["permissions"].InnerText));
                     if (dirEntries.Count > 0)
                         rootNode.ImageIndex = 0;
                     else
                         rootNode.ImageIndex = 1; 
 
                 }
-                else if (oChildNodes.ChildNodes[0].InnerText == "file")
+                else if (oParent.ChildNodes[0].InnerText == "file")
                 {
                     if (root != null)
                         rootNode = root.Nodes.Add(
-                        oChildNodes["label"].InnerText,
-                        GetPermissionValue(Permission.Read, oChildNodes["permissions"].InnerText),
-                        GetPermissionValue(Permission.Write, oChildNodes["permissions"].InnerText),
-                        GetPermissionValue(Permission.Delete, oChildNodes["permissions"].InnerText));
+                        oParent["label"].InnerText,
+                        GetPermissionValue(Permission.Read, oParent["permissions"].InnerText),
+                        GetPermissionValue(Permission.Write, oParent["permissions"].InnerText),
+                        GetPermissionValue(Permission.Delete, oParent["permissions"].InnerText));
                     else
                         rootNode = grdFolder.Nodes.Add(
-                        oChildNodes["label"].InnerText,
-                        GetPermissionValue(Permission.Read, oChildNodes["permissions"].InnerText),
-                        GetPermissionValue(Permission.Write, oChildNodes["permissions"].InnerText),
-                        GetPermissionValue(Permission.Delete, oChildNodes["permissions"].InnerText));
+                        oParent["label"].InnerText,
+                        GetPermissionValue(Permission.Read, oParent["permissions"].InnerText),
+                        GetPermissionValue(Permission.Write, oParent["permissions"].InnerText),
+                        GetPermissionValue(Permission.Delete, oParent["permissions"].InnerText));
                     rootNode.ImageIndex = 1;
 
                 }
@@ -133,7 +129,7 @@ namespace Private.Cloud.UI
 
             foreach (XmlNode oNode in dirEntries)
             {
-                loopNodes2(oNode, rootNode);
+                loopNodes(oNode, rootNode);
             }
         }
 

@@ -413,7 +413,7 @@ namespace Private.Cloud.UI
                 }
                 else
                 {
-                    DataGridViewCheckBoxCell cell = (DataGridViewCheckBoxCell)grdUsers["ISACTIVE", e.RowIndex] as DataGridViewCheckBoxCell;
+                    DataGridViewCheckBoxCell cell = (DataGridViewCheckBoxCell)grdUsers["ISACTIVE", e.RowIndex];
                     // EditedFormattedValue gives the checkbox state including the click that has
                     // not yet been committed. Value would still hold the old state at this point.
                     bool isActive = (bool)cell.EditedFormattedValue;
@@ -1463,7 +1463,7 @@ namespace Private.Cloud.UI
         {
             // The entry name "BelreRenServer" must match the one GetAutoStartStatus reads in
             // InitializeForm, or the checkbox will not reflect the stored state.
-            CommonFunctions.AutoStartSoftware("BelreRenServer", chkAutoStartServer.Checked, Application.ExecutablePath.ToString());
+            CommonFunctions.AutoStartSoftware("BelreRenServer", chkAutoStartServer.Checked, Application.ExecutablePath);
         }
 
         #region Windows Form Designer generated code
