@@ -370,7 +370,7 @@ namespace Private.Cloud.BLL
                     DataTable dtblSharingId = dataAccessObj.GetDataTable(insertSQL);
                     sharingID = dtblSharingId.Rows[0][0].ToString();
                 }
-                string[] allUsers = sharedUsers.Split(Convert.ToChar(","));
+                string[] allUsers = sharedUsers.Split(',');
                 insertSQL = "DELETE FROM SHAREDUSERS WHERE SHARINGID = " + sharingID + ";";
                 dataAccessObj.ExecuteNonQuery(insertSQL);
                 foreach (string sharedUser in allUsers)

@@ -92,9 +92,9 @@ namespace Private.Cloud.BLL
         {
             SqlConnection oCon = new SqlConnection(constring);
             DataTable oTable = new DataTable();
-            SqlCommand oCommadn = new SqlCommand(Query, oCon);
-            SqlDataAdapter oAdater = new SqlDataAdapter(oCommadn);
-            oAdater.Fill(oTable);
+            SqlCommand oCommand = new SqlCommand(Query, oCon);
+            SqlDataAdapter oAdapter = new SqlDataAdapter(oCommand);
+            oAdapter.Fill(oTable);
             return oTable;
         }
 
@@ -106,10 +106,9 @@ namespace Private.Cloud.BLL
         public object ExecuteScalar(string Query)
         {
             SqlConnection oCon = new SqlConnection(constring);
-            DataTable oTable = new DataTable();
             oCon.Open();
-            SqlCommand oCommadn = new SqlCommand(Query, oCon);
-            object oObj = oCommadn.ExecuteScalar();
+            SqlCommand oCommand = new SqlCommand(Query, oCon);
+            object oObj = oCommand.ExecuteScalar();
             oCon.Close();
             return oObj;
         }
@@ -122,10 +121,9 @@ namespace Private.Cloud.BLL
         public int ExecuteNonQuery(string Query)
         {
             SqlConnection oCon = new SqlConnection(constring);
-            DataTable oTable = new DataTable();
             oCon.Open();
-            SqlCommand oCommadn = new SqlCommand(Query, oCon);
-            int iVal= oCommadn.ExecuteNonQuery();
+            SqlCommand oCommand = new SqlCommand(Query, oCon);
+            int iVal= oCommand.ExecuteNonQuery();
             oCon.Close();
             return iVal;
         }
@@ -142,7 +140,7 @@ namespace Private.Cloud.BLL
             OleDbDataReader dataReader = null;
             try
             {
-                con = new OleDbConnection("Provider=" + GlobalVariables.Provider.ToString() + "; Data Source=" + GlobalVariables.FilePath.ToString());
+                con = new OleDbConnection("Provider=" + GlobalVariables.Provider + "; Data Source=" + GlobalVariables.FilePath);
                 con.Open();
                 OleDbCommand cmd = new OleDbCommand("Select * FROM [Contact List]", con);
 
@@ -173,7 +171,7 @@ namespace Private.Cloud.BLL
             OleDbDataReader dataReader = null;
             try
             {
-                con = new OleDbConnection("Provider=" + GlobalVariables.Provider.ToString() + "; Data Source=" + GlobalVariables.FilePath.ToString()); 
+                con = new OleDbConnection("Provider=" + GlobalVariables.Provider + "; Data Source=" + GlobalVariables.FilePath); 
                 con.Open();
                 OleDbCommand cmd = new OleDbCommand("Select * FROM [Deal List]", con);
 

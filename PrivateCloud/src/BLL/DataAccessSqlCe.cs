@@ -74,9 +74,9 @@ namespace Private.Cloud.BLL
         {
             SqlCeConnection oCon = new SqlCeConnection(constring);
             System.Data.DataTable oTable = new System.Data.DataTable();
-            SqlCeCommand oCommadn = new SqlCeCommand(Query, oCon);
-            SqlCeDataAdapter oAdater = new SqlCeDataAdapter(oCommadn);
-            oAdater.Fill(oTable);
+            SqlCeCommand oCommand = new SqlCeCommand(Query, oCon);
+            SqlCeDataAdapter oAdapter = new SqlCeDataAdapter(oCommand);
+            oAdapter.Fill(oTable);
             return oTable;
         }
 
@@ -88,10 +88,9 @@ namespace Private.Cloud.BLL
         public object ExecuteScalar(string Query)
         {
             SqlCeConnection oCon = new SqlCeConnection(constring);
-            System.Data.DataTable oTable = new System.Data.DataTable();
             oCon.Open();
-            SqlCeCommand oCommadn = new SqlCeCommand(Query, oCon);
-            object oObj = oCommadn.ExecuteScalar();
+            SqlCeCommand oCommand = new SqlCeCommand(Query, oCon);
+            object oObj = oCommand.ExecuteScalar();
             oCon.Close();
             return oObj;
         }
@@ -104,10 +103,9 @@ namespace Private.Cloud.BLL
         public int ExecuteNonQuery(string Query)
         {
             SqlCeConnection oCon = new SqlCeConnection(constring);
-            System.Data.DataTable oTable = new System.Data.DataTable();
             oCon.Open();
-            SqlCeCommand oCommadn = new SqlCeCommand(Query, oCon);
-            int iVal = oCommadn.ExecuteNonQuery();
+            SqlCeCommand oCommand = new SqlCeCommand(Query, oCon);
+            int iVal = oCommand.ExecuteNonQuery();
             oCon.Close();
             return iVal;
         }

@@ -134,13 +134,10 @@ namespace Private.Cloud.Globals
             DirectoryInfo di = new DirectoryInfo(strPath + @"\");
             foreach (DirectoryInfo diSub in di.GetDirectories())
             {
-                XmlElement oElmntChild = null;
-                oElmntChild = xmlDoc.CreateElement("DirectoryEntry");
+                XmlElement oElmntChild = xmlDoc.CreateElement("DirectoryEntry");
                 oElmntParent.AppendChild(oElmntChild);
 
-                XmlElement oElmntSub = null;
-
-                oElmntSub = xmlDoc.CreateElement("type");
+                XmlElement oElmntSub = xmlDoc.CreateElement("type");
                 oElmntSub.InnerText = "folder";
                 oElmntChild.AppendChild(oElmntSub);
 
@@ -164,13 +161,10 @@ namespace Private.Cloud.Globals
             FileInfo[] Files = di.GetFiles();
             foreach (FileInfo File in Files)
             {
-                XmlElement oElmntChild = null;
-                oElmntChild = xmlDoc.CreateElement("DirectoryEntry");
+                XmlElement oElmntChild = xmlDoc.CreateElement("DirectoryEntry");
                 oElmntParent.AppendChild(oElmntChild);
 
-                XmlElement oElmntSub = null;
-
-                oElmntSub = xmlDoc.CreateElement("type");
+                XmlElement oElmntSub = xmlDoc.CreateElement("type");
                 oElmntSub.InnerText = "file";
                 oElmntChild.AppendChild(oElmntSub);
 
