@@ -729,7 +729,7 @@ namespace Private.Cloud.UI.Client
 
                 for (int j = 0; j < dirArr.Length; j++)
                 {
-                    DirectoryInfo dir = (DirectoryInfo)dirArr[j];
+                    DirectoryInfo dir = dirArr[j];
                     string _expression = "DirectoryEntry[label='" + dir.Name + "']";
                     if (dir.Name.Contains("'")) _expression = "DirectoryEntry[label=" + ParseXpathString(dir.Name) + "]";
 
@@ -1439,7 +1439,7 @@ namespace Private.Cloud.UI.Client
                 int count = 1;
                 int TotalLength = (int)Reader.BaseStream.Length;
 
-                Progress = (int)(((float)currentPacketLength / (float)TotalLength) * 100);
+                Progress = (int)(((float)currentPacketLength / TotalLength) * 100);
                 ClientHandler.ParentForm.UpdateProgress(Progress, newFileName);
 
                 while (currentPacketLength < Reader.BaseStream.Length)
@@ -1450,7 +1450,7 @@ namespace Private.Cloud.UI.Client
                         currentPacketLength = currentPacketLength + buff;
 
                         // Update Progress
-                        Progress = (int)(((float)currentPacketLength / (float)TotalLength) * 100);
+                        Progress = (int)(((float)currentPacketLength / TotalLength) * 100);
                         ClientHandler.ParentForm.UpdateProgress(Progress, newFileName);
                         client.Send(filesize);
                     }
@@ -1461,7 +1461,7 @@ namespace Private.Cloud.UI.Client
                         currentPacketLength = (int)Reader.BaseStream.Length;
 
                         // Update Progress
-                        Progress = (int)(((float)currentPacketLength / (float)TotalLength) * 100);
+                        Progress = (int)(((float)currentPacketLength / TotalLength) * 100);
                         ClientHandler.ParentForm.UpdateProgress(Progress, newFileName);
                         client.Send(remainBytes);
                     }
@@ -1671,12 +1671,10 @@ namespace Private.Cloud.UI.Client
         {
             try
             {
-                Byte[] sendBytes = Encoding.ASCII.GetBytes(AppGlobals.cmdOKAY);
-
                 string response = ReceiveServerResponse(client);
 
                 string msgType = response.Substring(0, response.IndexOf("["));
-                string msgLength = response.ToString().Replace(msgType, "").Replace("[", "").Replace("]", "");
+                string msgLength = response.Replace(msgType, "").Replace("[", "").Replace("]", "");
 
                 Send(client, AppGlobals.cmdOKAY);
 
@@ -1870,7 +1868,7 @@ namespace Private.Cloud.UI.Client
 
                 for (int j = 0; j < dirArr.Length - 1; j++)
                 {
-                    DirectoryInfo dir = (DirectoryInfo)dirArr[j];
+                    DirectoryInfo dir = dirArr[j];
 
                     XmlNode _oSelectedNode = oParent.SelectSingleNode("DirectoryEntry[label='" + ParseXpathString(dir.Name) + "']");
                     if (_oSelectedNode != null)
@@ -2090,11 +2088,10 @@ namespace Private.Cloud.UI.Client
             DirectoryInfo[] dirArr = root.GetDirectories();
             for (int j = 0; j < dirArr.Length; j++)
             {
-                DirectoryInfo dir = (DirectoryInfo)dirArr[j];
+                DirectoryInfo dir = dirArr[j];
 
                 //Create Element
-                XmlElement elemDir = null;
-                elemDir = xmlDoc.CreateElement("DirectoryEntry");
+                XmlElement elemDir = xmlDoc.CreateElement("DirectoryEntry");
                 oElmntParent.AppendChild(elemDir);
                 //Read the attribute from Source Xml if entry exists
 
@@ -2108,8 +2105,7 @@ namespace Private.Cloud.UI.Client
                 depthAtrrib.Value = depth.ToString();
                 elemDir.Attributes.Append(depthAtrrib);
 
-                XmlElement elemNameAttrib = null;
-                elemNameAttrib = xmlDoc.CreateElement("type");
+                XmlElement elemNameAttrib = xmlDoc.CreateElement("type");
                 elemNameAttrib.InnerText = "folder";
                 elemDir.AppendChild(elemNameAttrib);
 
@@ -2147,10 +2143,9 @@ namespace Private.Cloud.UI.Client
             FileInfo[] fileArr = root.GetFiles();
             for (int i = 0; i < fileArr.Length; i++)
             {
-                FileInfo file = (FileInfo)fileArr[i];
+                FileInfo file = fileArr[i];
                 //Create Element
-                XmlElement elemDir = null;
-                elemDir = xmlDoc.CreateElement("DirectoryEntry");
+                XmlElement elemDir = xmlDoc.CreateElement("DirectoryEntry");
                 oElmntParent.AppendChild(elemDir);
                 //Read the attribute from Source Xml if entry exists
                 dirEntryId = GetEntryId(sourceDict, file.Name, depth, ref newEntryId, "file", strPath, Convert.ToString(file.Length));
@@ -2162,8 +2157,7 @@ namespace Private.Cloud.UI.Client
                 depthAtrrib.Value = depth.ToString();
                 elemDir.Attributes.Append(depthAtrrib);
 
-                XmlElement elemNameAttrib = null;
-                elemNameAttrib = xmlDoc.CreateElement("type");
+                XmlElement elemNameAttrib = xmlDoc.CreateElement("type");
                 elemNameAttrib.InnerText = "file";
                 elemDir.AppendChild(elemNameAttrib);
 

@@ -317,7 +317,7 @@ namespace Private.Cloud.UI.Client
             }
         }
 
-        private void loopNodes2(XmlNode oParent, TreeGridNode root, bool isParentShared)
+        private void loopNodes(XmlNode oParent, TreeGridNode root, bool isParentShared)
         {
             //By default the value of sharedusers is set to "Not Shared"
             string sharedusers = "Not Shared";
@@ -394,7 +394,7 @@ namespace Private.Cloud.UI.Client
             foreach (XmlNode oNode1 in oNodeList)
             {
                 if (oNode1["label"].InnerText.ToLower() != "shared" && oNode1["filepath"].InnerText.ToLower().Contains("\\shared\\") == false)
-                    loopNodes2(oNode1, oTreeGridNode, isParentShared);
+                    loopNodes(oNode1, oTreeGridNode, isParentShared);
             }
         }
 

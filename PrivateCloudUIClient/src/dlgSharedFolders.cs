@@ -55,7 +55,7 @@ namespace Private.Cloud.UI.Client
                 xmlDoc.LoadXml(folderXML);
                 // Only the first top-level node is walked, so a leading XML declaration or comment
                 // would become the root in place of the folder element.
-                loopNodes2(xmlDoc.ChildNodes[0], null, false);
+                loopNodes(xmlDoc.ChildNodes[0], null, false);
             }
             catch (Exception ex)
             {
@@ -65,7 +65,7 @@ namespace Private.Cloud.UI.Client
             }
         }
 
-        private void loopNodes2(XmlNode oParent, TreeGridNode root, bool isParentShared)
+        private void loopNodes(XmlNode oParent, TreeGridNode root, bool isParentShared)
         {
             string sharedUsers = "Not Shared";
             string sharedUserIds = "";
@@ -161,7 +161,7 @@ namespace Private.Cloud.UI.Client
                 // is left out of the grid together with everything beneath it.
                 if (oChild["label"].InnerText.ToLower() != "shared" &&
                     !oChild["filepath"].InnerText.ToLower().Contains("\\shared\\"))
-                    loopNodes2(oChild, childNode, isParentShared);
+                    loopNodes(oChild, childNode, isParentShared);
             }
         }
 
@@ -255,7 +255,7 @@ namespace Private.Cloud.UI.Client
             }
 
 
-            // The entries that loopNodes2 leaves out of the grid are left out here too.
+            // The entries that loopNodes leaves out of the grid are left out here too.
             XmlNodeList tageList = folderItem.SelectNodes("DirectoryEntry[translate(label, 'SHARED', 'shared') != 'shared' and not(contains(translate(filepath, 'SHARED', 'shared'), '\\shared\\'))]");
 
             //Find All the childes of the Node
