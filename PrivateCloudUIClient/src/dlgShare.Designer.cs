@@ -187,8 +187,8 @@ namespace Private.Cloud.UI.Client
             this.Name = "dlgShare";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Folder Permissions";
-            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.dlgPermissions_FormClosed);
-            this.Load += new System.EventHandler(this.dlgPermissions_Load);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.dlgShare_FormClosed);
+            this.Load += new System.EventHandler(this.dlgShare_Load);
             ((System.ComponentModel.ISupportInitialize)(this.treeGridView1)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.grdFolder)).EndInit();
             this.ResumeLayout(false);

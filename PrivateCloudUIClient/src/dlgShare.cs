@@ -453,7 +453,7 @@ namespace Private.Cloud.UI.Client
                 return "0";
         }
 
-        private void dlgPermissions_Load(object sender, EventArgs e)
+        private void dlgShare_Load(object sender, EventArgs e)
         {
             LoadFolderStructure();
         }
@@ -560,7 +560,7 @@ namespace Private.Cloud.UI.Client
             this.Close();
         }
 
-        private void dlgPermissions_FormClosed(object sender, FormClosedEventArgs e)
+        private void dlgShare_FormClosed(object sender, FormClosedEventArgs e)
         {          
             // Disposes the form once it closes, so the dialog cannot be shown again after it has
             // been closed.

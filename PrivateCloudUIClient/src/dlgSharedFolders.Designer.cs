@@ -174,8 +174,8 @@ namespace Private.Cloud.UI.Client
             this.MinimizeBox = false;
             this.Name = "dlgSharedFolders";
             this.Text = "Folder Permissions";
-            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.dlgPermissions_FormClosed);
-            this.Load += new System.EventHandler(this.dlgPermissions_Load);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.dlgSharedFolders_FormClosed);
+            this.Load += new System.EventHandler(this.dlgSharedFolders_Load);
             ((System.ComponentModel.ISupportInitialize)(this.treeGridView1)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.grdFolder)).EndInit();
             this.ResumeLayout(false);

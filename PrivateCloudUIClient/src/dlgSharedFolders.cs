@@ -193,7 +193,7 @@ namespace Private.Cloud.UI.Client
             return "0";
         }
 
-        private void dlgPermissions_Load(object sender, EventArgs e)
+        private void dlgSharedFolders_Load(object sender, EventArgs e)
         {
             LoadFolderStructure();
         }
@@ -304,7 +304,7 @@ namespace Private.Cloud.UI.Client
             this.Close();
         }
 
-        private void dlgPermissions_FormClosed(object sender, FormClosedEventArgs e)
+        private void dlgSharedFolders_FormClosed(object sender, FormClosedEventArgs e)
         {
             // The form disposes itself on close, so callers must read FolderStructure and not
             // touch the controls after ShowDialog returns.

@@ -217,7 +217,7 @@ namespace PrivateCloud.Tests
             dlgSharedFolders dialog = new dlgSharedFolders();
             dialog.FolderStructure = "<Directory><DirectoryEntry EntryId=\"1\" Depth=\"0\"><type>folder</type><label>Shared</label><filepath>c\\Shared</filepath><permissions>1|0|0</permissions></DirectoryEntry>"
                 + "<DirectoryEntry EntryId=\"2\" Depth=\"0\"><type>folder</type><label>docs</label><filepath>c\\docs</filepath><permissions>1|1|1</permissions></DirectoryEntry></Directory>";
-            typeof(dlgSharedFolders).GetMethod("dlgPermissions_Load", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, EventArgs.Empty });
+            typeof(dlgSharedFolders).GetMethod("dlgSharedFolders_Load", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, EventArgs.Empty });
             AdvancedDataGridView.TreeGridView grid = (AdvancedDataGridView.TreeGridView)typeof(dlgSharedFolders).GetField("grdFolder", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
             Assert.Equal("docs", grid.Nodes[0].Cells[0].Value);
 
