@@ -902,8 +902,8 @@ namespace Private.Cloud.UI
         {
             // A new thread is started on every tick without waiting for the previous sync, so runs
             // can overlap when one sync takes longer than 60 seconds.
-            Thread thradADThread = new Thread(SyncAllADUsers);
-            thradADThread.Start();
+            Thread adSyncThread = new Thread(SyncAllADUsers);
+            adSyncThread.Start();
         }
 
 
@@ -1170,7 +1170,7 @@ namespace Private.Cloud.UI
             btnClose_Click(sender, e);
         }
 
-        private void frmPrivateCloudUI_FormClosing_1(object sender, FormClosingEventArgs e)
+        private void frmPrivateCloudUI_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Only a user close is turned into hide-to-tray. Windows shutdown and other close
             // reasons still close the form.
@@ -3212,7 +3212,7 @@ namespace Private.Cloud.UI
             this.Name = "frmPrivateCloudUI";
             this.StartPosition = FormStartPosition.CenterScreen;
             this.Text = "BelreRen Server";
-            this.FormClosing += new FormClosingEventHandler(this.frmPrivateCloudUI_FormClosing_1);
+            this.FormClosing += new FormClosingEventHandler(this.frmPrivateCloudUI_FormClosing);
             this.FormClosed += new FormClosedEventHandler(this.frmPrivateCloudUI_FormClosed);
             this.Load += new EventHandler(this.frmPrivateCloudUI_Load);
             this.Resize += new EventHandler(this.frmPrivateCloudUI_Resize);
